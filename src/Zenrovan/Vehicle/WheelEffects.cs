@@ -1,0 +1,66 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Zenrovan.Particles;
+
+namespace Zenrovan.Vehicle
+{
+    public abstract class WheelEffects : MonoBehaviour 
+    {
+        [SerializeField][Tooltip("The wheel collider that we are using to emit particles")]
+        protected WheelCollider wheelCollider;
+        [SerializeField][Tooltip("The threshold for triggering wheel spin")]
+        protected float wheelSpinThreshold = .3f;
+        [Tooltip("The spin to pass throgh the event")]
+        [SerializeField] protected float spinMultiplier = 10f;
+
+        protected WheelHit wheelHit;
+        protected abstract void Spin(float amount);
+        /// <summary>
+        /// Static and keyed by collider, so only the first effect on a wheel reads the ground hit
+        /// and the others reuse it. Entries stay after their objects are destroyed.
+        /// </summary>
+        protected static Dictionary<WheelCollider, WheelEffects> wheelHitInformation = new Dictionary<WheelCollider, WheelEffects>();
+        protected virtual void Awake()
+        {
+            if (!wheelHitInformation.ContainsKey(wheelCollider))
+            {
+                wheelHitInformation.Add(wheelCollider, this);
+            }
+        }
+
+        void FixedUpdate()
+        {
+            CheckWheelSpin();
+        }
+
+        void CheckWheelSpin()
+        {
+            // Throws if this collider was never registered, for example when it was null in Awake.
+            WheelEffects instanceEffects = wheelHitInformation[wheelCollider];
+
+            if (instanceEffects == this)
+            {
+                // Only the owner refreshes the hit; the others read its copy, which may be a frame
+                // old depending on update order.
+                wheelCollider.GetGroundHit(out wheelHit);
+            }
+
+            WheelHit information = instanceEffects.getWheelHit();
+
+            if (Mathf.Abs(information.forwardSlip) > wheelSpinThreshold)
+            {
+                // Example: slip 0.5 with multiplier 10 gives 5; slip below the threshold sends 0.
+                Spin(Mathf.Abs(information.forwardSlip) * spinMultiplier);
+            }
+            else
+            {
+                Spin(0f);
+            }
+        }
+
+        WheelHit getWheelHit()
+        {
+            return wheelHit;
+        }
+    }
+}
