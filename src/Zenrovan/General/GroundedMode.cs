@@ -1,0 +1,9 @@
+namespace Zenrovan.General
+{
+    public enum GroundedMode
+    {
+        GROUNDED,
+        NOT_GROUNDED,
+        ALWAYS
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zenrovan
+{
+    public interface IInitializable
+    {
+        bool Initialized { get; }
+
+        void Initialize();
+    }
+}
