@@ -33,7 +33,7 @@ namespace UnityEngine
             ForEachScript(s => !s.started, s => { s.started = true; StartRoutine(s, CallMessage(s, "Start")); });
             Time.inFixedStep = true;
             ForEachScript(s => s.started, s => CallMessage(s, "FixedUpdate"));
-            StepPhysics(Time.fixedDeltaTime);
+            PhysicsStep?.Invoke(Time.fixedDeltaTime);
             Time.inFixedStep = false;
             ForEachScript(s => s.started, s => CallMessage(s, "Update"));
             RunInvokes();
@@ -77,12 +77,14 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             PlayerPrefs.DeleteAll();
-            ResetParts();
+            Resetting?.Invoke();
         }
 
-        static partial void StepPhysics(float step);
+        /// <summary>Engine parts that move in the physics step (after FixedUpdate) subscribe here.</summary>
+        internal static event Action<float> PhysicsStep;
 
-        static partial void ResetParts();
+        /// <summary>Engine parts with static state subscribe here to be reset between tests.</summary>
+        internal static event Action Resetting;
 
         internal static void Register(GameObject go)
         {
