@@ -134,6 +134,8 @@ namespace Zenrovan.Vehicle
 
                 // Update the speed monitor to use the new speed
                 speedMonitor.MaxSpeed = CurrentGear.maxSpeed;
+
+                onGearChanged.Invoke();
             }
         }
 
@@ -151,6 +153,8 @@ namespace Zenrovan.Vehicle
 
                 // Update the speed monitor to use the new speed
                 speedMonitor.MaxSpeed = CurrentGear.maxSpeed;
+
+                onGearChanged.Invoke();
             }
         }
 
@@ -192,6 +196,8 @@ namespace Zenrovan.Vehicle
 
             // Update the speed monitor to use the new speed
             speedMonitor.MaxSpeed = CurrentGear.maxSpeed;
+
+            onGearChanged.Invoke();
         }
 
         void AutomaticallyChangeGear(float driveRatio, float input)
@@ -238,8 +244,6 @@ namespace Zenrovan.Vehicle
                 CancelInvoke();
                 
                 Invoke(changeGearMethod, shiftDelay);
-
-                onGearChanged.Invoke();
 
                 return changingGear = true;
             }

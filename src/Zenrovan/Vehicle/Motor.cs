@@ -77,20 +77,15 @@ namespace Zenrovan.Vehicle
         }
 
         /// <summary>
-        /// Boost drains one unit per second while held. When the level hits zero the multiplier
-        /// drops back to 1; releasing the button with boost left keeps the last multiplier.
+        /// Boost drains one unit per second while held. The multiplier is 1 once the button is
+        /// released or the level hits zero.
         /// </summary>
         void Update()
         {
-            if (BoostLevel > 0f)
+            if (BoostLevel > 0f && Input.GetButton(boostInputName))
             {
-                bool boosting = Input.GetButton(boostInputName);
-
-                if (boosting)
-                {
-                    BoostLevel -= Time.deltaTime;
-                    BoostPower(boostPower);
-                }
+                BoostLevel -= Time.deltaTime;
+                BoostPower(boostPower);
             }
             else
             {
