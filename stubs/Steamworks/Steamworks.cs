@@ -17,7 +17,7 @@ namespace Facepunch.Steamworks
 
     public class Client : IDisposable
     {
-        internal static readonly HashSet<string> unlocked = new HashSet<string>();
+        internal static readonly List<string> unlocked = new List<string>();
         internal static bool cloudForAccount = true;
         internal static bool cloudForApp = true;
 
@@ -106,7 +106,7 @@ namespace UnityEngine
             Facepunch.Steamworks.Client.cloudForApp = forApp;
         }
 
-        /// <summary>The Steam achievements triggered since Reset.</summary>
-        public static IReadOnlyCollection<string> SteamAchievements => Facepunch.Steamworks.Client.unlocked;
+        /// <summary>Each Steam achievement trigger since Reset, in order.</summary>
+        public static IReadOnlyList<string> SteamAchievements => Facepunch.Steamworks.Client.unlocked;
     }
 }
