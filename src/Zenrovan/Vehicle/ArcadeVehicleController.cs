@@ -87,13 +87,14 @@ namespace Zenrovan.Vehicle
 		}
 
 		/// <summary>
-		/// The raw input is kept for the slip ratio before the gearbox reshapes it.
+		/// The raw input is kept for the slip ratio before the gearbox reshapes it; its sign keeps
+		/// the direction.
 		/// </summary>
 		public void Accelerate(float power)
 		{
 			this.power = power;
 
-			power = gearbox.GetAppliedPower(power, 1f, 0);
+			power = Mathf.Sign(power) * gearbox.GetAppliedPower(power, 1f, 0);
 
 
 			if (CanMove)
@@ -103,8 +104,8 @@ namespace Zenrovan.Vehicle
 		}
 
 		/// <summary>
-		/// With forward motion, braking slows; with reverse motion, the same input drives backwards
-		/// harder.
+		/// With forward motion, braking slows; from a stand or with reverse motion, the same input
+		/// drives backwards harder.
 		/// </summary>
 		public void ContextBrake(float input)
 		{
@@ -112,7 +113,7 @@ namespace Zenrovan.Vehicle
 			{
 				Brake(input);
 			}
-			else if (ForwardSpeed < 0f && input > 0f)
+			else if (ForwardSpeed <= 0f && input > 0f)
 			{
 				Accelerate(-Mathf.Abs(input));
 			}

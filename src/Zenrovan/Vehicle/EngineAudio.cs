@@ -148,11 +148,11 @@ namespace Zenrovan.Vehicle
 
 			public void SetLevels(float input, float rpmPosition, bool playing)
 			{
-				// Restarts when playback is wanted again; when stopped and not wanted, levels are
-				// left untouched.
+				// Restarts when playback is wanted again and the layer is active; when stopped and not
+				// wanted, levels are left untouched.
 				if (!audio.isPlaying)
 				{
-					if (playing)
+					if (playing && active)
 					{
 						audio.Play();
 					}
@@ -171,7 +171,7 @@ namespace Zenrovan.Vehicle
 
 				if (active)
 				{
-					// With desiredInput 1, zero throttle gives full weight and full throttle gives
+					// With desiredInput 1, full throttle gives full weight and zero throttle gives
 					// none; desiredInput 0 gives the reverse.
 					matchedInput = Mathf.Abs((1f - input) - desiredInput);
 

@@ -87,7 +87,7 @@ namespace Zenrovan.Vehicle
                   return -Mathf.Abs(power);
                 }
 
-                if(CurrentGear != neutralGear && input > 0f)
+                if(CurrentGear != neutralGear && CurrentGear != reverseGear && input > 0f)
                 {
                    return Mathf.Abs(power);
                 }
