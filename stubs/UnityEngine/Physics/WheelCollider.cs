@@ -1,0 +1,76 @@
+// Stand-in for UnityEngine.WheelCollider and WheelHit (Unity engine, not rebuilt): grounded when a
+// ray down from the wheel meets a collider within its radius; motor and brake torque push its
+// rigidbody along the wheel's forward; rpm follows the body's speed along the wheel.
+namespace UnityEngine
+{
+    public class WheelCollider : Collider
+    {
+        private WheelHit groundHit;
+        private float spin;
+        internal float forwardSlip, sidewaysSlip;
+
+        public float radius { get; set; } = 0.5f;
+        public float motorTorque { get; set; }
+        public float brakeTorque { get; set; }
+        public float rpm { get; private set; }
+        public bool isGrounded { get; private set; }
+
+        public bool GetGroundHit(out WheelHit hit)
+        {
+            hit = groundHit;
+            return isGrounded;
+        }
+
+        public void GetWorldPose(out Vector3 pos, out Quaternion quat)
+        {
+            pos = isGrounded ? groundHit.point + transform.up * radius : transform.position;
+            quat = transform.rotation * Quaternion.Euler(spin, 0f, 0f);
+        }
+
+        // Rays pass through wheels.
+        internal override bool Cast(Ray ray, float maxDistance, out RaycastHit hit)
+        {
+            hit = default(RaycastHit);
+            return false;
+        }
+
+        internal void Step(float dt)
+        {
+            Rigidbody body = attachedRigidbody;
+            isGrounded = Physics.Cast(new Ray(transform.position, -transform.up), radius, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore, body, out RaycastHit ground);
+            groundHit = isGrounded ? new WheelHit { point = ground.point, normal = ground.normal, collider = ground.collider, forwardSlip = forwardSlip, sidewaysSlip = sidewaysSlip } : default(WheelHit);
+            if (!body)
+            {
+                return;
+            }
+            Vector3 forward = transform.forward;
+            float speed = Vector3.Dot(body.velocity, forward);
+            rpm = speed / (2f * Mathf.PI * radius) * 60f;
+            spin = (spin + rpm * 6f * dt) % 360f;
+            if (isGrounded)
+            {
+                float brake = Mathf.Min(brakeTorque / radius, Mathf.Abs(speed) * body.mass / dt);
+                body.AddForce(forward * (motorTorque / radius - (speed < 0f ? -brake : brake)));
+            }
+        }
+    }
+
+    public struct WheelHit
+    {
+        public Collider collider { get; set; }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float forwardSlip { get; set; }
+        public float sidewaysSlip { get; set; }
+    }
+
+    public static partial class Host
+    {
+        /// <summary>Sets the slip that the wheel's ground hits report (the engine's tyre model is not rebuilt).</summary>
+        public static void SetWheelSlip(WheelCollider wheel, float forwardSlip, float sidewaysSlip)
+        {
+            wheel.forwardSlip = forwardSlip;
+            wheel.sidewaysSlip = sidewaysSlip;
+        }
+    }
+}
