@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Application (Unity engine, not rebuilt): a built player on this
-// machine. Quit() raises quitting (the process goes on), OpenURL logs the address.
+// machine. Quit() raises quitting (the process goes on), OpenURL logs the address,
+// CaptureScreenshot writes ScreenCapture's blank image.
 using System;
 using System.Globalization;
 using System.IO;
@@ -48,6 +49,11 @@ namespace UnityEngine
         public static void Quit()
         {
             quitting?.Invoke();
+        }
+
+        public static void CaptureScreenshot(string filename, int superSize = 1)
+        {
+            ScreenCapture.CaptureScreenshot(filename, superSize);
         }
 
         public static void OpenURL(string url)

@@ -13,6 +13,16 @@ namespace UnityEngine
         public static bool autorotateToLandscapeRight { get; set; } = true;
     }
 
+    public static class QualitySettings
+    {
+        static QualitySettings()
+        {
+            Host.Resetting += () => vSyncCount = 0;
+        }
+
+        public static int vSyncCount { get; set; }
+    }
+
     public enum ScreenOrientation
     {
         Portrait = 1,

@@ -1,0 +1,51 @@
+// Stand-in for UnityEngine.Animator, AnimatorStateInfo and StateMachineBehaviour (Unity engine,
+// not rebuilt): the animator keeps its parameters by name hash; no states are played, so the
+// host's part calls the state machine behaviours' callbacks.
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+
+        /// <summary>CRC-32 of the name: the same value in every run.</summary>
+        public static int StringToHash(string name)
+        {
+            return (int)(Crc32.Compute(Encoding.UTF8.GetBytes(name), 0, 0xFFFFFFFFu) ^ 0xFFFFFFFFu);
+        }
+
+        private T Get<T>(int id)
+        {
+            return parameters.TryGetValue(id, out object value) && value is T t ? t : default;
+        }
+
+        public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
+        public int GetInteger(string name) => Get<int>(StringToHash(name));
+        public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
+        public bool GetBool(string name) => Get<bool>(StringToHash(name));
+        public void SetFloat(int id, float value) => parameters[id] = value;
+        public float GetFloat(int id) => Get<float>(id);
+        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
+    }
+
+    public struct AnimatorStateInfo
+    {
+    }
+
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+        }
+
+        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash)
+        {
+        }
+    }
+}
