@@ -46,7 +46,7 @@ namespace Tests
             return go;
         }
 
-        // A ground whose top is y = 0 and an inactive body 0.4 above it, without gravity.
+        // A ground whose top is y = 0.4 and an inactive body 0.4 above it, without gravity.
         private static GameObject Body(float mass = 10f)
         {
             new GameObject("Ground").AddComponent<BoxCollider>().transform.localScale = new Vector3(1000f, 0.8f, 1000f);
@@ -91,7 +91,7 @@ namespace Tests
         }
 
         [Fact]
-        public void VehicleControllerDrivesBrakesAndReversesWithTheMotorAndGearboxOnTheGround()
+        public void VehicleControllerDrivesBrakesAndReversesOnTheGround()
         {
             GameObject go = Body();
             WheelCollider[] wheels = { Wheel(go, -1f), Wheel(go, 1f) };
@@ -132,7 +132,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GearboxesShiftAfterTheDelayAndPassPowerOnlyInAMatchingGear()
+        public void GearboxShiftsAfterTheDelayAndPassesPowerInAMatchingGear()
         {
             GameObject car = Body();
             RigidbodyVehicleExtension monitor = car.AddComponent<RigidbodyVehicleExtension>();
@@ -161,7 +161,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MotorPowerFollowsTheCurveBackfiresWithinChanceAndDelayAndBoostsOnlyWhileHeld()
+        public void MotorPowerBackfiresAndBoostWhileHeld()
         {
             Motor motor = Set(Motor(new GameObject()), "backfireChance", 1f);
             int backfires = 0;
@@ -196,7 +196,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ArcadeCarPushesThroughItsGearboxBrakesReversesTurnsAndIsCappedInGear()
+        public void ArcadeCarPushesBrakesReversesTurnsAndIsCapped()
         {
             GameObject go = Body(1f);
             Wheel(go, 0f);
@@ -222,10 +222,10 @@ namespace Tests
             car.Turn(1f);
             Host.Frame();
             Assert.True(body.angularVelocity.y > 0f && body.velocity.x < 0.3f);
-            float speed = body.velocity.magnitude;
+            float speed = body.velocity.z;
             car.ContextBrake(1f);
             Host.Frame();
-            Assert.True(body.velocity.magnitude < speed);
+            Assert.True(body.velocity.z < speed * (1f - body.drag * 0.02f) - 0.03f);
             body.velocity = body.angularVelocity = Vector3.zero;
             Host.Frame();
             car.ContextBrake(50f);
@@ -234,7 +234,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SpeedRatioFollowsMaxSpeedWhileItCanMoveAndGroundedComesFromTheWheels()
+        public void SpeedRatioAndGroundedFromTheWheels()
         {
             GameObject go = Body();
             Wheel(go, -1f);
@@ -251,7 +251,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GroundedControlSetsItsStatesFromItsSpringsAndRaisesThemEachFrame()
+        public void GroundedControlStatesAndEventsFromItsSprings()
         {
             GameObject go = Body();
             RaycastSpring low = Child(go, 0f).AddComponent<RaycastSpring>(), high = Child(go, 0f, 5f).AddComponent<RaycastSpring>();
@@ -269,7 +269,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DisplaysShowBoostTheNewGearRpmAndTheSteppedRpmWithTheLimiterFlash()
+        public void DisplaysShowBoostNewGearRpmAndLimiter()
         {
             GameObject car = Body();
             car.AddComponent<RigidbodyVehicleExtension>();
@@ -303,7 +303,7 @@ namespace Tests
         }
 
         [Fact]
-        public void WheelParticlesEmitAndLiveByTheSlipOverTheThreshold()
+        public void WheelParticlesFollowTheSlipOverTheThreshold()
         {
             GameObject car = Body();
             WheelCollider wheel = Wheel(car, 0f);
@@ -320,7 +320,7 @@ namespace Tests
         }
 
         [Fact]
-        public void VehicleHealthIsHurtByHardOrSustainedDamagingContactsAndTintsItsMaterial()
+        public void VehicleHealthHurtByDamagingContacts()
         {
             GameObject car = Body();
             car.AddComponent<RigidbodyExtension>();
@@ -332,24 +332,24 @@ namespace Tests
             car.SetActive(true);
             Host.Frame();
             Assert.Equal(0f, damage.GetColor("_Color").a);
-            foreach (float impulse in new[] { 10f, 2f })
-            {
-                car.SendMessage("OnCollisionEnter", Host.MakeCollision(wall, Vector3.zero, Vector3.forward * impulse));
-                wall.sharedMaterial = rock;
-            }
+            void Hit(string message, float speed, float impulse) => car.SendMessage(message, Host.MakeCollision(wall, Vector3.forward * speed, Vector3.forward * impulse));
+            Hit("OnCollisionEnter", 0f, 10f);
+            wall.sharedMaterial = rock;
+            Hit("OnCollisionEnter", 0f, 2f);
             Assert.Equal(1f, health.HealthPercent);
-            car.SendMessage("OnCollisionEnter", Host.MakeCollision(wall, Vector3.zero, Vector3.forward * 10f));
+            Hit("OnCollisionEnter", 0f, 10f);
             Assert.Equal(0.7f, health.HealthPercent, 4);
             Assert.Equal(0.3f, damage.GetColor("_Color").a, 4);
-            for (int i = 0; i < 3; i++) car.SendMessage("OnCollisionStay", Host.MakeCollision(wall, Vector3.forward * 30f, Vector3.zero));
+            for (int i = 0; i < 3; i++) Hit("OnCollisionStay", 30f, 0f);
             Assert.Equal(0.7f, health.HealthPercent, 4);
-            car.SendMessage("OnCollisionStay", Host.MakeCollision(wall, Vector3.forward * 30f, Vector3.zero));
+            Hit("OnCollisionStay", 30f, 0f);
             Assert.Equal(0.688f, health.HealthPercent, 4);
 
             List<string> errors = new List<string>();
             Application.LogCallback log = (text, stack, type) => errors.Add(text);
             Application.logMessageReceived += log;
-            Set(health, "damagingMaterials", new PhysicMaterial[0]).SendMessage("OnCollisionStay", Host.MakeCollision(wall, Vector3.zero, Vector3.zero));
+            Set(health, "damagingMaterials", new PhysicMaterial[0]);
+            Hit("OnCollisionStay", 30f, 0f);
             Application.logMessageReceived -= log;
             Assert.Equal(new[] { "Car does not have any materials that will cause damage!" }, errors);
         }
