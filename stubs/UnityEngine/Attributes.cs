@@ -1,6 +1,8 @@
 // Stand-in for Unity's script attributes (Unity engine, not rebuilt): markers the editor reads;
-// the host reads RequireComponent, SerializeField and RuntimeInitializeOnLoadMethod.
+// the host reads RequireComponent, SerializeField and RuntimeInitializeOnLoadMethod (Host.Start runs those).
 using System;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -108,5 +110,27 @@ namespace UnityEngine
     {
         void OnBeforeSerialize();
         void OnAfterDeserialize();
+    }
+
+    public static partial class Host
+    {
+        /// <summary>Starts the player: runs the scripts' [RuntimeInitializeOnLoadMethod] methods, BeforeSceneLoad first.</summary>
+        public static void Start()
+        {
+            string engine = typeof(Host).Assembly.GetName().Name;
+            var methods = AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == engine))
+                .SelectMany(a => a.GetTypes())
+                .Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Select(m => (method: m, attribute: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()))
+                .Where(m => m.attribute != null)
+                .OrderByDescending(m => m.attribute.loadType == RuntimeInitializeLoadType.BeforeSceneLoad)
+                .ToList();
+            foreach (var m in methods)
+            {
+                m.method.Invoke(null, null);
+            }
+        }
     }
 }

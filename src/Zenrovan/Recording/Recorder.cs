@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Zenrovan.Recording
 {
     /// <summary>
-    /// Samples each configured component every frame while recording and stores the snapshots,
+    /// Samples each configured component at its interval while recording and stores the snapshots,
     /// timed relative to startTime.
     /// </summary>
     public class Recorder : MonoBehaviour
@@ -66,13 +66,13 @@ namespace Zenrovan.Recording
         }
 
         /// <summary>
-        /// Each call adds one snapshot per entry, and null results are skipped.
+        /// Each call adds a snapshot for each entry whose interval has passed; null results are skipped.
         /// </summary>
         private void Record()
         {
             for (int i = 0; i < recordingStates.Length; i++)
             {
-                IRecord state = recordingStates[i].CreateState(startTime);
+                IRecord state = recordingStates[i].GetRecording(startTime);
 
                 if (state != null)
                 {
@@ -109,7 +109,7 @@ namespace Zenrovan.Recording
             }
 
             /// <summary>
-            /// Only Transform and Rigidbody are handled; any other component throws, and this stops
+            /// Only Transform, Rigidbody and Rigidbody2D are handled; any other component throws, and this stops
             /// the recording frame.
             /// </summary>
             public IRecord CreateState(float startTime)
@@ -121,6 +121,10 @@ namespace Zenrovan.Recording
                 else if (component is Rigidbody)
                 {
                     return new RigidbodyRecord((Rigidbody)component, Time.time - startTime);
+                }
+                else if (component is Rigidbody2D)
+                {
+                    return new Rigidbody2DRecord((Rigidbody2D)component, Time.time - startTime);
                 }
                 else
                 {

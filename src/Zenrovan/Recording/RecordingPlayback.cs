@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Zenrovan.Recording
 {
     /// <summary>
-    /// Replays a list of records onto the components of this object with the same types, taking
-    /// records from the end of the list.
+    /// Replays a list of records onto the components of this object with the same types, each
+    /// record when its time comes.
     /// </summary>
     public class RecordingPlayback : MonoBehaviour
     {
@@ -14,21 +14,6 @@ namespace Zenrovan.Recording
         private List<IRecord> recording = new List<IRecord>();
         private Dictionary<System.Type, Component> components = new Dictionary<System.Type, Component>();
         public bool Playing { get; private set; }
-
-        /// <summary>
-        /// Looks up one component per recorded type. It runs before anything is loaded, so the list
-        /// is empty at this point unless it was filled earlier.
-        /// </summary>
-        private void Awake()
-        {
-            for (int i = 0; i < recording.Count; i++)
-            {
-                if (!components.ContainsKey(recording[i].ComponentType))
-                {
-                    components.Add(recording[i].ComponentType, GetComponent(recording[i].ComponentType));
-                }
-            }
-        }
 
         private void Update()
         {
@@ -79,21 +64,19 @@ namespace Zenrovan.Recording
         }
 
         /// <summary>
-        /// Consumes records from the end of the list and removes each one once it is applied. The
-        /// recursion keeps applying records until the last one is no longer later than the elapsed
-        /// time.
+        /// Consumes records from the start of the list and removes each one once it is applied. The
+        /// recursion keeps applying records until the first one is later than the elapsed time.
         /// </summary>
         private void PlayNextFrame()
         {
             if (recording.Count > 0)
             {
                 float time = Time.time - startTime;
-                int lastRecord = recording.Count - 1;
 
-                if (recording[lastRecord].Time > time)
+                if (recording[0].Time <= time)
                 {
-                    LoadState(recording[lastRecord]);
-                    recording.RemoveAt(lastRecord);
+                    LoadState(recording[0]);
+                    recording.RemoveAt(0);
                     PlayNextFrame();
                 }
             }
@@ -101,7 +84,11 @@ namespace Zenrovan.Recording
 
         private void LoadState(IRecord state)
         {
-            // Throws if no component of this type was registered in Awake.
+            // Looks up one component per recorded type, the first time that type is played.
+            if (!components.ContainsKey(state.ComponentType))
+            {
+                components.Add(state.ComponentType, GetComponent(state.ComponentType));
+            }
             state.Load(components[state.ComponentType]);
         }
     }

@@ -178,20 +178,20 @@ namespace Zenrovan.Utility
             /// <param name="currentOrientation">The current screen orientation being used</param>
             public void NextOrientation(ScreenOrientation currentOrientation)
             {
-                // Cycles LandscapeLeft, then LandscapeRight, then PortraitUpsideDown, then back to
-                // LandscapeLeft. A mode that is not allowed is skipped by recursing as if it were
-                // current. Portrait enters the cycle at LandscapeRight and is never chosen. Other
-                // values, such as AutoRotation, match no case and leave the screen unchanged.
+                // Cycles LandscapeLeft, then Portrait, then LandscapeRight, then PortraitUpsideDown,
+                // then back to LandscapeLeft. A mode that is not allowed is skipped by recursing as
+                // if it were current. Other values, such as AutoRotation, match no case and leave
+                // the screen unchanged.
                 switch(currentOrientation)
                 {
                     case ScreenOrientation.LandscapeLeft:
-                        if(allowLandscapeRight)
+                        if(allowPortrait)
                         {
-                            Screen.orientation = ScreenOrientation.LandscapeRight;
+                            Screen.orientation = ScreenOrientation.Portrait;
                         }
                         else
                         {
-                            NextOrientation(ScreenOrientation.LandscapeRight);
+                            NextOrientation(ScreenOrientation.Portrait);
                         }
                         break;
                     case ScreenOrientation.Portrait:

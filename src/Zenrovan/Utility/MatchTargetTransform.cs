@@ -87,12 +87,12 @@ namespace Zenrovan.Utility
 
             Vector3 newPos = new Vector3(x, y, z);
 
-            // The offset is target minus this object, so subtracting keeps the starting distance.
-            // For example, a target at (5,0,0) with an offset of (2,0,0) places this object at
-            // (3,0,0).
+            // The offset is target minus this object, so subtracting it on the matched axes keeps
+            // the starting distance. For example, a target at (5,0,0) with an offset of (2,0,0)
+            // places this object at (3,0,0).
             if(maintainOffset)
             {
-                newPos -= positionOffset;
+                newPos -= new Vector3(positionAxis.x ? positionOffset.x : 0, positionAxis.y ? positionOffset.y : 0, positionAxis.z ? positionOffset.z : 0);
             }
 
             transform.position = newPos;

@@ -28,11 +28,11 @@ namespace Zenrovan.Utility
             {
                 get
                 {
-                    // Bool filters pass whenever the stored int is nonzero, whatever value and
-                    // compareMode hold. A missing key reads as 0 and fails.
+                    // Bool filters compare the stored int as a bool (nonzero is true) with the value.
+                    // A missing key reads as 0, false.
                     if(value.Value is bool)
                     {
-                        return PlayerPrefs.GetInt(key) != 0;
+                        return value.Compare(PlayerPrefs.GetInt(key) != 0, compareMode);
                     }
                     else if(value.Value is int)
                     {

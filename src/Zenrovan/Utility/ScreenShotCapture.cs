@@ -24,7 +24,7 @@ namespace Zenrovan.Utility
 
         [Tooltip("The time stamp format to apply")]
         [SerializeField]
-        private string timeStampFormat = "ssmmhhddmmyyyy";
+        private string timeStampFormat = "ssmmHHddMMyyyy";
     
         /// <summary>
         /// Take a picture from the main camera and save it to app specific assets
