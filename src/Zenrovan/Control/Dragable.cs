@@ -162,9 +162,7 @@ namespace Zenrovan.Control
             EnableColliders(false);
             if (maintainPointerOffset)
             {
-                // The offset is measured from this transform but applied to draggingTransform, so
-                // it matches only when they are the same object.
-                dragOffset = transform.position - GetDragPosition();
+                dragOffset = draggingTransform.position - (draggingTransform is RectTransform ? GetUIDragPosition() : GetDragPosition());
             }
             if (clearParentWhenDrag)
             {
@@ -174,7 +172,7 @@ namespace Zenrovan.Control
                 }
                 else
                 {
-                    transform.SetParent(null);
+                    draggingTransform.SetParent(null);
                 }
             }
         }

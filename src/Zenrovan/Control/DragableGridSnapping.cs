@@ -27,6 +27,7 @@ namespace Zenrovan.Control
         public UnityEvent onSnap;
 
         protected Collider snappedObject;
+        private Vector3 snapPoint;
 
         public bool IsSnapped
         {
@@ -59,6 +60,7 @@ namespace Zenrovan.Control
                     // The target is kept even in release-only mode, so OnPointerUp knows where to
                     // snap.
                     snappedObject = raycastHit.collider;
+                    snapPoint = raycastHit.point;
                     if (!onlySnapWhenReleased)
                     {
                         // Each coordinate is rounded to the nearest cell, for example 2.6 with
@@ -94,9 +96,8 @@ namespace Zenrovan.Control
                 EnableColliders(!disablePhysicsOnSnap);
                 if (onlySnapWhenReleased)
                 {
-                    // In release-only mode the object jumps to the target's transform position,
-                    // not to a grid cell.
-                    draggingTransform.position = snappedObject.transform.position;
+                    // In release-only mode the object lands on the grid cell of the last hit point.
+                    draggingTransform.position = SnapPosition(snapPoint);
                 }
                 onSnap.Invoke();
             }

@@ -89,10 +89,9 @@ namespace Zenrovan.Control.Movement
             float y = invertY ? -rotation.y : rotation.y;
             // With swapXY set, horizontal mouse motion turns the body about its x axis, and the
             // reverse.
-            rotation = swapXY ? new Vector3(y, x) : new Vector3(x, y);
+            rotation = swapXY ? new Vector3(y, x, rotation.z) : new Vector3(x, y, rotation.z);
 
 
-            // z is dropped, so roll input has no effect here.
             rBody.AddRelativeTorque(rotation);
         }
     }

@@ -99,9 +99,9 @@ namespace Zenrovan.Control.Movement
             float output = Mathf.Clamp(offset / rotationDamping, -1f, 1f);
             if (offset != 0)
             {
-                // Angular speed is subtracted and scaled by the inverse of the offset, so near the
-                // target the damping term grows large.
-                output -= (rotationDamping * rbody.angularVelocity.magnitude) / offset;
+                // The angular speed about the axis (degrees) is subtracted on the same scale, so
+                // the turn slows as it nears the target and stops at it.
+                output -= Vector3.Dot(rbody.angularVelocity, transform.TransformDirection(rotationAxis)) * Mathf.Rad2Deg / rotationDamping;
             }
 
 

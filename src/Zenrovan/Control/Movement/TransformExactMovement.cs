@@ -31,7 +31,7 @@ namespace Zenrovan.Control.Movement
 
         void Start()
         {
-            defaultPosition = transform.position;
+            defaultPosition = transform.localPosition;
         }
 
         public override void ElectedUpdate()
@@ -46,9 +46,8 @@ namespace Zenrovan.Control.Movement
                     outputPosition += movementControls[i].GetTranslatedInput(Input);
                 }
             }
-            // This lerps in local space toward a default recorded in world space. A factor of 1 or
-            // more per frame snaps straight to the target.
-            transform.localPosition = Vector3.Lerp(transform.localPosition, outputPosition, lerpMultiplier * Time.deltaTime);
+            // A lerp factor of 1 or more per frame snaps straight to the target.
+            transform.localPosition = lerpMovement ? Vector3.Lerp(transform.localPosition, outputPosition, lerpMultiplier * Time.deltaTime) : outputPosition;
         }
     }
 }

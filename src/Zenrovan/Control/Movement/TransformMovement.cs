@@ -48,6 +48,8 @@ namespace Zenrovan.Control.Movement
 
         public float PivotDistance { get; private set; }
 
+        private Vector3 lastMovement;
+
         public override void ElectedUpdate()
         {
             // The distance is measured before moving and is used for the sensitivity scale.
@@ -63,10 +65,10 @@ namespace Zenrovan.Control.Movement
             }
             else
             {
-                // The eased vector is the zero just summed, so no leftover momentum is carried
-                // from earlier frames.
-                outputMovement = EaseMovement(outputMovement);
+                // The last movement is eased, so momentum carries on after the input stops.
+                outputMovement = EaseMovement(lastMovement);
             }
+            lastMovement = outputMovement;
             // Movement is along the pivot's axes, not this transform's own.
             transform.Translate(outputMovement, Pivot);
         }
