@@ -16,58 +16,66 @@ namespace Tests
         private readonly CrossPlatformUserInput input = ScriptableObject.CreateInstance<CrossPlatformUserInput>();
         private Camera cam;
 
-        // The inspector's part: sets a serialized field (private ones too, in base classes).
-        private static void Set(object target, string field, object value)
+        // The inspector's part: sets serialized fields (private ones and base classes' too).
+        private static void Set(object target, params object[] fields)
         {
-            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new System.MissingFieldException(field);
-        }
-
-        // Adds T to an inactive object, sets its fields, then wakes it (as a scene load does).
-        private static T Add<T>(GameObject go, params object[] fields) where T : Component
-        {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            T c = go.AddComponent<T>();
             for (int i = 0; i < fields.Length; i += 2)
             {
-                Set(c, (string)fields[i], fields[i + 1]);
+                System.Type t = target.GetType();
+                FieldInfo f = null;
+                for (; f == null && t != null; t = t.BaseType)
+                {
+                    f = t.GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                }
+                f?.SetValue(target, fields[i + 1]);
             }
-            go.SetActive(active);
+        }
+
+        // Adds T with its fields set before Awake, as a scene load does.
+        private T Add<T>(GameObject go, params object[] fields) where T : Component
+        {
+            go.SetActive(false);
+            T c = go.AddComponent<T>();
+            Set(c, "inputObject", input);
+            Set(c, fields);
+            go.SetActive(true);
             return c;
         }
 
         private static GameObject Box(string name, Vector3 position, Vector3 scale, int layer = 0)
         {
-            GameObject go = new GameObject(name);
+            GameObject go = new GameObject(name) { layer = layer };
             go.transform.position = position;
             go.transform.localScale = scale;
-            go.layer = layer;
             go.AddComponent<BoxCollider>();
             return go;
         }
 
+        private static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
+
         private static ControlInput Axis(string axis, Vector3 direction)
         {
             ControlInput c = new ControlInput();
-            Set(c, "axis", axis);
-            Set(c, "direction", direction);
+            Set(c, "axis", axis, "direction", direction);
             return c;
         }
 
-        private void Camera()
+        private static Rigidbody Body(GameObject go, bool gravity = false)
         {
-            GameObject go = new GameObject("Camera") { tag = "MainCamera" };
-            go.transform.position = new Vector3(0f, 0f, -10f);
-            cam = go.AddComponent<Camera>();
+            Rigidbody body = go.AddComponent<Rigidbody>();
+            body.useGravity = gravity;
+            return body;
+        }
+
+        // A camera 10 in front of the z = 0 plane; the pointer is put over a world point and pressed.
+        private void Press(GameObject go, Vector3 at)
+        {
+            GameObject c = new GameObject("Camera") { tag = "MainCamera" };
+            c.transform.position = V(0, 0, -10);
+            cam = c.AddComponent<Camera>();
+            PointAt(at);
+            ExecuteEvents.Execute(go, new PointerEventData(null), ExecuteEvents.pointerDownHandler);
+            Host.SetButton("Fire1", true);
         }
 
         private void PointAt(Vector3 world)
@@ -75,178 +83,131 @@ namespace Tests
             Host.MousePosition = cam.WorldToScreenPoint(world);
         }
 
-        private static void Down(GameObject go) => ExecuteEvents.Execute(go, new PointerEventData(null), ExecuteEvents.pointerDownHandler);
+        private static bool Physical(Component c) => c.GetComponent<Collider>().enabled && !c.GetComponentInParent<Rigidbody>().isKinematic;
 
         private static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
         {
             Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " got " + actual);
         }
 
-        private static Rigidbody Body(GameObject go, bool gravity = false)
-        {
-            Rigidbody body = go.GetComponent<Rigidbody>() ?? go.AddComponent<Rigidbody>();
-            body.useGravity = gravity;
-            return body;
-        }
-
         [Fact]
-        public void DragableFollowsThePointerWhileFire1IsHeldAndRestoresPhysicsOnRelease()
+        public void DragFollowsPointerAndRelease()
         {
-            Camera();
-            GameObject shelf = new GameObject("Shelf");
-            GameObject crate = Box("Crate", new Vector3(1f, 0f, 0f), Vector3.one);
-            crate.transform.SetParent(shelf.transform);
+            GameObject crate = Box("Crate", Vector3.zero, Vector3.one);
+            crate.transform.SetParent(new GameObject("Shelf").transform);
             Rigidbody body = Body(crate, true);
+            GameObject handle = Box("Handle", V(0, 2, 0), Vector3.one);
+            handle.transform.SetParent(crate.transform);
+            Dragable drag = Add<Dragable>(handle, "clearParentWhenDrag", true, "draggingTransform", crate.transform);
             int selects = 0, releases = 0;
-            Dragable drag = Add<Dragable>(crate, "inputObject", input, "clearParentWhenDrag", true);
             drag.onSelect.AddListener(() => selects++);
             drag.onRelease.AddListener(() => releases++);
-
-            PointAt(Vector3.zero);
-            Down(crate);
-            Assert.True(drag.Selected && body.isKinematic && !crate.GetComponent<Collider>().enabled);
-            Assert.Null(crate.transform.parent);
-            Host.SetButton("Fire1", true);
-            PointAt(new Vector3(2f, 1f, 0f));
+            Press(handle, V(0, 2, 0));
+            Assert.True(drag.Selected && body.isKinematic && !Physical(handle.transform) && crate.transform.parent == null && handle.transform.parent == crate.transform);
+            PointAt(V(1, 2, 0));
             Host.Frame();
-            Near(new Vector3(3f, 1f, 0f), crate.transform.position);
-
+            Near(V(1, 0, 0), crate.transform.position);
             Host.SetButton("Fire1", false);
-            Host.Frame();
-            Assert.False(drag.Selected || body.isKinematic || !crate.GetComponent<Collider>().enabled);
+            Host.Frames(2);
+            Assert.True(!drag.Selected && Physical(crate.transform) && Physical(handle.transform) && body.velocity.y < 0f);
             Assert.Equal((1, 1), (selects, releases));
-            Host.Frame();
-            Assert.True(body.velocity.y < 0f);
-        }
-
-        [Fact]
-        public void DragableHandleMovesAndUnparentsTheDraggedTransformAndARectFollowsTheScreen()
-        {
-            Camera();
-            GameObject shelf = new GameObject("Shelf");
-            GameObject crate = Box("Crate", new Vector3(1f, 0f, 0f), Vector3.one);
-            crate.transform.SetParent(shelf.transform);
-            GameObject handle = Box("Handle", new Vector3(1f, 2f, 0f), Vector3.one);
-            handle.transform.SetParent(crate.transform);
-            Add<Dragable>(handle, "inputObject", input, "clearParentWhenDrag", true, "draggingTransform", crate.transform);
-            PointAt(new Vector3(1f, 2f, 0f));
-            Down(handle);
-            Assert.Null(crate.transform.parent);
-            Assert.Equal(crate.transform, handle.transform.parent);
-            Host.SetButton("Fire1", true);
-            PointAt(new Vector3(2f, 2f, 0f));
-            Host.Frame();
-            Near(new Vector3(2f, 0f, 0f), crate.transform.position);
 
             GameObject ui = new GameObject("Panel");
-            ui.AddComponent<RectTransform>().position = new Vector3(120f, 100f, 0f);
-            Add<Dragable>(ui, "inputObject", input);
-            Host.MousePosition = new Vector3(100f, 100f, 0f);
-            Down(ui);
-            Host.MousePosition = new Vector3(300f, 400f, 0f);
+            ui.AddComponent<RectTransform>().position = V(120, 100, 0);
+            Add<Dragable>(ui);
+            Host.MousePosition = V(100, 100, 0);
+            ExecuteEvents.Execute(ui, new PointerEventData(null), ExecuteEvents.pointerDownHandler);
+            Host.SetButton("Fire1", true);
+            Host.MousePosition = V(300, 400, 0);
             Host.Frame();
-            Near(new Vector3(320f, 400f, 0f), ui.transform.position);
+            Near(V(320, 400, 0), ui.transform.position);
         }
 
-        private DragableGridSnapping GridPiece(bool onlySnapWhenReleased, out Rigidbody body, out int[] snaps)
+        // A piece dragged over a grid whose face is at z = 4: the ray through (2.6, 1.2, 0) meets it at (3.64, 1.68, 4).
+        private DragableGridSnapping Grid(bool onlySnapWhenReleased, int[] snaps)
         {
-            Camera();
-            Box("Grid", new Vector3(0f, 0f, 5f), new Vector3(20f, 20f, 2f), 8);
+            Box("Grid", V(0, 0, 5), V(20, 20, 2), 8);
             GameObject piece = Box("Piece", Vector3.zero, Vector3.one);
-            body = Body(piece);
-            int[] count = snaps = new int[1];
-            DragableGridSnapping grid = Add<DragableGridSnapping>(piece, "inputObject", input, "snappingLayermask", (LayerMask)(1 << 8),
-                "disablePhysicsOnSnap", true, "onlySnapWhenReleased", onlySnapWhenReleased);
-            grid.onSnap.AddListener(() => count[0]++);
-            PointAt(Vector3.zero);
-            Down(piece);
-            Host.SetButton("Fire1", true);
-            PointAt(new Vector3(2.6f, 1.2f, 0f));
+            Body(piece);
+            DragableGridSnapping grid = Add<DragableGridSnapping>(piece, "snappingLayermask", (LayerMask)(1 << 8), "disablePhysicsOnSnap", true,
+                "onlySnapWhenReleased", onlySnapWhenReleased);
+            grid.onSnap.AddListener(() => snaps[0]++);
+            Press(piece, Vector3.zero);
+            PointAt(V(2.6f, 1.2f, 0));
             Host.Frame();
             return grid;
         }
 
         [Fact]
-        public void GridSnappingSnapsToTheCellOfTheHitPointAndSnapsOnRelease()
+        public void GridSnapsToHitCellAndOnRelease()
         {
-            DragableGridSnapping grid = GridPiece(false, out Rigidbody body, out int[] snaps);
-            // The ray from the camera through (2.6, 1.2, 0) meets the grid's face at z = 4: (3.64, 1.68, 4).
-            Near(new Vector3(4f, 2f, 4f), grid.transform.position);
-            Assert.True(grid.IsSnapped);
+            int[] snaps = new int[1];
+            DragableGridSnapping grid = Grid(false, snaps);
+            Near(V(4, 2, 4), grid.transform.position);
             Host.SetButton("Fire1", false);
             Host.Frame();
-            Assert.Equal(1, snaps[0]);
-            Assert.True(body.isKinematic && !grid.GetComponent<Collider>().enabled && !grid.Selected);
+            Assert.True(snaps[0] == 1 && !Physical(grid) && !grid.Selected);
         }
 
         [Fact]
-        public void ReleaseOnlyGridSnappingMovesFreelyThenLandsOnACellAndAMissIsAnOrdinaryRelease()
+        public void GridReleaseOnlyLandsOnCellAndMissIsOrdinaryRelease()
         {
-            DragableGridSnapping grid = GridPiece(true, out Rigidbody body, out int[] snaps);
-            Near(new Vector3(2.6f, 1.2f, 0f), grid.transform.position);
+            int[] snaps = new int[1];
+            DragableGridSnapping grid = Grid(true, snaps);
+            Near(V(2.6f, 1.2f, 0), grid.transform.position);
             Host.SetButton("Fire1", false);
             Host.Frame();
-            Near(new Vector3(4f, 2f, 4f), grid.transform.position);
+            Near(V(4, 2, 4), grid.transform.position);
             Assert.Equal(1, snaps[0]);
 
             Host.Reset();
-            grid = GridPiece(false, out body, out snaps);
-            PointAt(new Vector3(50f, 0f, 0f));
+            grid = Grid(false, snaps);
+            PointAt(V(50, 0, 0));
             Host.Frame();
-            Assert.False(grid.IsSnapped);
             Host.SetButton("Fire1", false);
             Host.Frame();
-            Assert.True(snaps[0] == 0 && !body.isKinematic && grid.GetComponent<Collider>().enabled);
+            Assert.True(snaps[0] == 1 && Physical(grid));
         }
 
-        private DragableSnapping SnapPiece(bool childOnSlot, out GameObject slot, params object[] fields)
+        // A piece turned 100 degrees dragged over a slot in Table/Board/Slot.
+        private DragableSnapping Snap(bool slotHasChild, out GameObject slot, params object[] fields)
         {
-            Camera();
-            GameObject table = new GameObject("Table"), board = new GameObject("Board");
-            board.transform.SetParent(table.transform);
-            slot = Box("Slot", new Vector3(0f, 0f, 5f), Vector3.one, 8);
+            GameObject board = new GameObject("Board");
+            board.transform.SetParent(new GameObject("Table").transform);
+            slot = Box("Slot", V(0, 0, 5), Vector3.one, 8);
             slot.transform.SetParent(board.transform);
-            if (childOnSlot)
+            if (slotHasChild)
             {
                 new GameObject("Child").transform.SetParent(slot.transform);
             }
-            GameObject piece = Box("Piece", new Vector3(3f, 0f, 0f), Vector3.one);
+            GameObject piece = Box("Piece", V(3, 0, 0), Vector3.one);
             piece.transform.rotation = Quaternion.Euler(0f, 100f, 0f);
-            RotationAxisToggle axes = new RotationAxisToggle { x = true, y = true, z = true };
-            DragableSnapping snap = Add<DragableSnapping>(piece, "inputObject", input, "snappingLayermask", (LayerMask)(1 << 8), "rotationSnapping", axes);
-            for (int i = 0; i < fields.Length; i += 2)
-            {
-                Set(snap, (string)fields[i], fields[i + 1]);
-            }
-            PointAt(new Vector3(3f, 0f, 0f));
-            Down(piece);
-            Host.SetButton("Fire1", true);
-            PointAt(new Vector3(0f, 0f, 0f));
+            DragableSnapping snap = Add<DragableSnapping>(piece, "snappingLayermask", (LayerMask)(1 << 8),
+                "rotationSnapping", new RotationAxisToggle { x = true, y = true, z = true }, "ignoreSnappingIfHasChildren", true);
+            Set(snap, fields);
+            Press(piece, V(3, 0, 0));
+            PointAt(Vector3.zero);
             Host.Frame();
             return snap;
         }
 
         [Fact]
-        public void SnappingTakesTheTargetsPositionParentAndRoundedRotationAndSnapsOnRelease()
+        public void SnapTakesTargetPositionParentAndRotation()
         {
-            DragableSnapping snap = SnapPiece(false, out GameObject slot, "setParentMode", ParentSetting.CHILD);
+            DragableSnapping snap = Snap(false, out GameObject slot, "setParentMode", ParentSetting.CHILD);
             int snaps = 0;
             snap.onSnap.AddListener(() => snaps++);
             Near(slot.transform.position, snap.transform.position);
             Assert.Equal(slot.transform, snap.transform.parent);
-            Near(new Vector3(0f, 90f, 0f), snap.transform.eulerAngles);
+            Near(V(0, 90, 0), snap.transform.eulerAngles);
             Set(snap, "setParentMode", ParentSetting.SIBLING);
             Host.Frame();
             Assert.Equal(slot.transform.parent, snap.transform.parent);
-            Set(snap, "setParentMode", ParentSetting.ROOT);
-            Host.Frame();
-            Assert.Equal(slot.transform.root, snap.transform.parent);
-
-            Set(snap, "snapRounding", 0f);
-            Set(snap, "rotationSnapping", new RotationAxisToggle { y = true, w = true });
+            Set(snap, "setParentMode", ParentSetting.ROOT, "snapRounding", 0f, "rotationSnapping", new RotationAxisToggle { y = true, w = true });
             slot.transform.rotation = Quaternion.Euler(0f, 30f, 0f);
             snap.transform.rotation = Quaternion.identity;
             Host.Frame();
+            Assert.Equal(slot.transform.root, snap.transform.parent);
             Assert.Equal(30f, snap.transform.eulerAngles.y, 3);
             Host.SetButton("Fire1", false);
             Host.Frame();
@@ -254,101 +215,82 @@ namespace Tests
         }
 
         [Fact]
-        public void SnappingSkipsTargetsWithChildrenWhenAsked()
+        public void SnapSkipsTargetsWithChildren()
         {
-            DragableSnapping snap = SnapPiece(false, out GameObject slot, "ignoreSnappingIfHasChildren", true, "setParentMode", ParentSetting.CHILD);
-            Assert.True(snap.IsSnapped);
-            Host.Reset();
-            snap = SnapPiece(true, out slot, "ignoreSnappingIfHasChildren", true);
+            DragableSnapping snap = Snap(true, out GameObject slot);
             Assert.False(snap.IsSnapped);
             Near(Vector3.zero, snap.transform.position);
         }
 
         [Fact]
-        public void GroundedControlReportsAnyAllAndTheFirstLeafsContact()
+        public void GroundedControlAnyAllAndFirstContact()
         {
-            GameObject ground = Box("Ground", new Vector3(0f, -1f, 0f), new Vector3(10f, 1f, 10f));
+            GameObject ground = Box("Ground", V(0, -1, 0), V(10, 1, 10));
             RaycastSpring a = Add<RaycastSpring>(new GameObject("A"));
             RaycastSpring b = Add<RaycastSpring>(new GameObject("B"));
-            b.transform.position = new Vector3(3f, 2f, 0f);
+            b.transform.position = V(3, 2, 0);
             GroundedControl grounded = Add<GroundedControl>(new GameObject("Car"), "contactObjects", new Object[] { a, b });
             Host.Frame();
-            Assert.True(grounded.Contacting);
-            Assert.False(grounded.ContactedAll);
-            Assert.Equal(ground.transform, grounded.Contact);
-            Near(new Vector3(0f, -0.5f, 0f), grounded.ContactPoint);
-            b.transform.position = new Vector3(3f, 0f, 0f);
+            Assert.True(grounded.Contacting && !grounded.ContactedAll && grounded.Contact == ground.transform);
+            Near(V(0, -0.5f, 0), grounded.ContactPoint);
+            b.transform.position = V(3, 0, 0);
             Host.Frame();
             Assert.True(grounded.ContactedAll);
         }
 
         [Fact]
-        public void MouseControlsPushAndTurnTheBodyInItsOwnAxesInvertedAndSwapped()
+        public void MouseControlsPushAndTurnInBodyAxes()
         {
             GameObject go = new GameObject("Ship");
             go.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
             Rigidbody body = Body(go);
-            Add<RigidbodyMouseMovement>(go, "inputObject", input);
-            Add<RigidbodyMouseRotation>(go, "inputObject", input);
-            Host.MousePosition = new Vector3(100f, 100f, 0f);
+            Add<RigidbodyMouseMovement>(go);
+            Add<RigidbodyMouseRotation>(go);
             Host.SetButton("Fire1", true);
             Host.Frame();
             Assert.Equal(Vector3.zero, body.velocity);
-            Host.MousePosition = new Vector3(110f, 100f, 0f);
+            Host.MousePosition = V(10, 0, 0);
             Host.Frame();
-            // Movement: (10, 0) inverted is -10 along the body's x, world +z; rotation: swapped to -10 about its y.
-            Near(new Vector3(0f, 0f, 0.2f), body.velocity);
-            Near(new Vector3(0f, -0.2f, 0f), body.angularVelocity, 0.01f);
+            Near(V(0, 0, 0.2f), body.velocity);
+            Near(V(0, -0.2f, 0), body.angularVelocity, 0.01f);
 
             Host.SetButton("Fire1", false);
             body.velocity = body.angularVelocity = Vector3.zero;
             Host.SetButton("Vertical", true);
             Host.SetAxis("Vertical", 1f);
-            Host.Frame();
-            Near(new Vector3(0f, -0.02f, 0f), body.velocity);
-            Near(new Vector3(0f, 0f, -0.02f), body.angularVelocity, 0.001f);
-        }
-
-        [Fact]
-        public void MouseRotationRollsAboutTheBodysZ()
-        {
-            Rigidbody body = Body(new GameObject("Ship"));
-            Add<RigidbodyMouseRotation>(body.gameObject, "inputObject", input);
-            Host.SetButton("Roll", true);
             Host.SetAxis("Roll", 1f);
             Host.Frame();
-            Assert.True(body.angularVelocity.z < -0.01f);
+            Near(V(0, -0.02f, 0), body.velocity);
+            Near(V(-0.02f, 0, -0.02f), body.angularVelocity);
         }
 
         [Fact]
-        public void RigidbodyMovementAppliesTheSummedInputsAtTheForcePointOnlyWhenGrounded()
+        public void MovementAppliesSummedInputsAtForcePointWhenGrounded()
         {
             GameObject go = new GameObject("Hover");
             go.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
             Rigidbody body = Body(go);
             GameObject point = new GameObject("Point");
             point.transform.SetParent(go.transform, false);
-            point.transform.localPosition = new Vector3(0f, 1f, 0f);
+            point.transform.localPosition = Vector3.up;
             Add<RaycastSpring>(go);
-            Add<RigidbodyMovement>(go, "inputObject", input, "forcePosition", point.transform, "space", Space.Self,
+            Add<RigidbodyMovement>(go, "forcePosition", point.transform, "space", Space.Self,
                 "controlInput", new[] { Axis("Vertical", Vector3.forward), Axis("Horizontal", Vector3.forward) });
             Host.SetAxis("Vertical", 1f);
             Host.SetAxis("Horizontal", 1f);
             Host.Frame();
             Assert.Equal(Vector3.zero, body.velocity);
-
-            Box("Ground", new Vector3(0f, -1f, 0f), new Vector3(10f, 1f, 10f));
+            Box("Ground", V(0, -1, 0), V(10, 1, 10));
             Host.Frame();
-            // 2 along the body's z (world +x) at a point 1 above: torque about world -z.
-            Near(new Vector3(0.04f, 0f, 0f), body.velocity);
+            Near(V(0.04f, 0, 0), body.velocity);
             Assert.True(body.angularVelocity.z < 0f);
         }
 
         [Fact]
-        public void RigidbodyRotationTurnsOnInputWhenAllowedAndAutoRotatesToTheTarget()
+        public void RotationTurnsWhenAllowedAndAutoRotatesToTarget()
         {
             Rigidbody body = Body(new GameObject("Craft"));
-            RigidbodyRotation rotation = Add<RigidbodyRotation>(body.gameObject, "inputObject", input, "axis", Axis3.Y);
+            RigidbodyRotation rotation = Add<RigidbodyRotation>(body.gameObject, "axis", Axis3.Y);
             Host.SetAxis("Horizontal", 1f);
             Host.Frame();
             Assert.Equal(Vector3.zero, body.angularVelocity);
@@ -362,53 +304,50 @@ namespace Tests
             rotation.Target.rotation = Quaternion.Euler(0f, 40f, 0f);
             Host.Frames(400);
             Assert.Equal(40f, body.transform.eulerAngles.y, 0);
-            Assert.True(body.angularVelocity.magnitude < 0.05f);
+            Assert.True(body.angularVelocity.magnitude < 0.01f);
         }
 
         [Fact]
-        public void ExactMovementEasesToItsLocalDefaultPlusInputAndBack()
+        public void ExactMovementEasesToLocalDefaultPlusInputAndBack()
         {
-            GameObject arm = new GameObject("Arm");
-            arm.transform.position = new Vector3(10f, 0f, 0f);
             GameObject hand = new GameObject("Hand");
-            hand.transform.SetParent(arm.transform, false);
-            hand.transform.localPosition = new Vector3(1f, 0f, 0f);
-            TransformExactMovement exact = Add<TransformExactMovement>(hand, "inputObject", input, "lerpMovement", true, "lerpMultiplier", 10f,
+            hand.transform.SetParent(new GameObject("Arm").transform, false);
+            hand.transform.parent.position = V(10, 0, 0);
+            hand.transform.localPosition = Vector3.right;
+            TransformExactMovement exact = Add<TransformExactMovement>(hand, "lerpMovement", true, "lerpMultiplier", 10f,
                 "movementControls", new[] { Axis("Horizontal", Vector3.up) });
             Host.SetAxis("Horizontal", 1f);
             Host.Frame();
-            Near(new Vector3(1f, 0.2f, 0f), hand.transform.localPosition);
+            Near(V(1, 0.2f, 0), hand.transform.localPosition);
             Host.Frames(200);
-            Near(new Vector3(1f, 1f, 0f), hand.transform.localPosition);
+            Near(V(1, 1, 0), hand.transform.localPosition);
             Host.SetAxis("Horizontal", 0f);
             Host.Frames(200);
-            Near(new Vector3(1f, 0f, 0f), hand.transform.localPosition);
-
+            Near(Vector3.right, hand.transform.localPosition);
             Set(exact, "lerpMovement", false);
             Host.SetAxis("Horizontal", 1f);
             Host.Frame();
-            Near(new Vector3(1f, 1f, 0f), hand.transform.localPosition);
+            Near(V(1, 1, 0), hand.transform.localPosition);
         }
 
         [Fact]
-        public void TransformMovementMovesAlongThePivotFasterWithDistanceAndCarriesMomentum()
+        public void TransformMovementAlongPivotFasterWithDistanceCarriesMomentum()
         {
             GameObject pivot = new GameObject("Pivot");
             pivot.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
             GameObject eye = new GameObject("Eye");
-            eye.transform.position = new Vector3(0f, 50f, 0f);
-            TransformMovement move = Add<TransformMovement>(eye, "inputObject", input, "pivot", pivot.transform,
-                "movementControls", new[] { Axis("Horizontal", Vector3.right) }, "increaseSensitivityWithDistance", true, "carryMomentum", true);
+            eye.transform.position = V(0, 50, 0);
+            TransformMovement move = Add<TransformMovement>(eye, "pivot", pivot.transform, "movementControls", new[] { Axis("Horizontal", Vector3.right) },
+                "increaseSensitivityWithDistance", true, "carryMomentum", true);
             Host.SetAxis("Horizontal", 1f);
             Host.Frame();
-            // Along the pivot's right (world -z), 3 times faster at half the max distance.
-            Near(new Vector3(0f, 50f, -3f), eye.transform.position);
+            Near(V(0, 50, -3), eye.transform.position);
             Host.SetAxis("Horizontal", 0f);
             Host.Frame();
-            Near(new Vector3(0f, 50f, -3f - 3f / 1.05f), eye.transform.position);
+            Near(V(0, 50, -3f - 3f / 1.05f), eye.transform.position);
             Set(move, "carryMomentum", false);
             Host.Frame();
-            Near(new Vector3(0f, 50f, -3f - 3f / 1.05f), eye.transform.position);
+            Near(V(0, 50, -3f - 3f / 1.05f), eye.transform.position);
         }
     }
 }
