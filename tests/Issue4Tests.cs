@@ -3,7 +3,9 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 using Zenrovan;
+using Zenrovan.Context;
 using Zenrovan.Control;
+using Zenrovan.Control.Arcade;
 using Zenrovan.Control.Movement;
 using Zenrovan.FauxPhysics;
 using Zenrovan.General;
@@ -348,6 +350,67 @@ namespace Tests
             Set(move, "carryMomentum", false);
             Host.Frame();
             Near(V(0, 50, -3f - 3f / 1.05f), eye.transform.position);
+        }
+
+        private ArcadeSteering Car(out Rigidbody body, params object[] fields)
+        {
+            body = Body(new GameObject("Car"));
+            ArcadeSteering car = Add<ArcadeSteering>(body.gameObject, "slideSound", body.gameObject.AddComponent<AudioSource>(),
+                "turnAnimators", new[] { body.gameObject.AddComponent<Animator>() }, "steerMode", ArcadeSteering.SteerMode.ANGLE);
+            Set(car, fields);
+            return car;
+        }
+
+        [Fact]
+        public void ArcadeWaitsInStopSteersInEachModeAndFullLockDrainsThrust()
+        {
+            ArcadeSteering car = Car(out Rigidbody body);
+            Host.Frames(5);
+            Assert.True(car.SteerAngle == 90f && body.velocity == Vector3.zero);
+            Host.SetAxis("Horizontal", 0.5f);
+            Host.Frame();
+            Assert.Equal(45f, car.SteerAngle);
+            Assert.Equal(45f, body.transform.eulerAngles.y, 3);
+            Near(V(0, 0, 0.2f), body.velocity);
+            car.SetMode(0);
+            Host.Frame();
+            Assert.Equal(47.5f, car.SteerAngle, 3);
+            car.SetMode(2);
+            Host.Frame();
+            Assert.Equal(47.5f - 2.5f * 0.07f, car.SteerAngle, 3);
+
+            car.SetMode(1);
+            Host.SetAxis("Horizontal", -1f);
+            Host.Frames(50);
+            Vector3 coasting = body.velocity;
+            Host.Frame();
+            Near(coasting, body.velocity, 1e-5f);
+        }
+
+        [Fact]
+        public void ArcadeForcesSlideAndCruiseEffectsAndCheckpoint()
+        {
+            ParticleSystem speed = new GameObject("Speed").AddComponent<ParticleSystem>(), left = new GameObject("Left").AddComponent<ParticleSystem>();
+            ContextManager race = ScriptableObject.CreateInstance<ContextManager>();
+            ArcadeSteering car = Car(out Rigidbody body, "raceContext", race, "speedEffects", new[] { new ArcadeSteering.ParticleEffectMultiplier { system = speed } },
+                "leftSlideEffects", new[] { new ArcadeSteering.ParticleEffectMultiplier { system = left } });
+            Host.SetAxis("Horizontal", 0.5f);
+            Host.Frames(2);
+            Assert.Equal(0.01f, car.SlideValue * car.CruiseValue, 4);
+            Assert.Equal(0.01f, body.GetComponent<AudioSource>().volume, 4);
+            Assert.Equal(0.25f, body.GetComponent<Animator>().GetFloat(Animator.StringToHash("Turn")), 4);
+            Assert.Equal(0.04f, speed.emission.rateOverTime.constant, 4);
+            Assert.Equal(0.1f, left.emission.rateOverTime.constant, 4);
+            Near(V(0, 0, -0.1f), car.Friction);
+            Assert.True(car.Reaction.x > 0f && body.velocity.x > 0.5f && body.velocity.z < 0f);
+
+            race.Context = new GameObject("Checkpoint").transform;
+            ((Transform)race.Context).position = V(5, 0, 5);
+            Host.SetAxis("Horizontal", 0f);
+            car.ReturnToLastCheckpoint();
+            Assert.Equal(Vector3.zero, body.velocity);
+            Host.Frame();
+            Near(V(5, 0, 5), body.position, 0.01f);
         }
     }
 }
