@@ -4,6 +4,17 @@ namespace UnityEngine
 {
     public static class Screen
     {
+        static Screen()
+        {
+            Host.Resetting += () =>
+            {
+                width = 1920;
+                height = 1080;
+                orientation = ScreenOrientation.LandscapeLeft;
+                autorotateToPortrait = autorotateToPortraitUpsideDown = autorotateToLandscapeLeft = autorotateToLandscapeRight = true;
+            };
+        }
+
         public static int width { get; internal set; } = 1920;
         public static int height { get; internal set; } = 1080;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
