@@ -303,6 +303,39 @@ namespace Tests
         }
 
         [Fact]
+        public void WheelsSpinSmokeSteerAndFollowTheirColliders()
+        {
+            GameObject car = Body();
+            RigidbodyVehicleExtension monitor = car.AddComponent<RigidbodyVehicleExtension>();
+            Motor motor = Motor(car);
+            GameObject drive = Child(car, 0f), free = Child(car, 0f), plain = Child(car, 0f);
+            ParticleSystem smoke = new GameObject().AddComponent<ParticleSystem>();
+            Set(drive.AddComponent<FauxWheelMovement>(), "spring", drive.AddComponent<RaycastSpring>(), "driveWheel", true, "rollingWheel", true, "smokeEffect", smoke);
+            FauxWheelMovement steer = Set(free.AddComponent<FauxWheelMovement>(), "rollingWheel", true);
+            plain.AddComponent<WheelMovement>();
+            RollingWheel rolling = Add<RollingWheel>(new GameObject(), "wheelCollider", Wheel(car, 2f));
+            car.SetActive(true);
+            Host.Frame();
+            Assert.Equal(new Vector3(2f, 0.9f, 0f), rolling.transform.position);
+            monitor.MaxSpeed = 20f;
+            motor.TorquePoint = 0.5f;
+            car.GetComponent<Rigidbody>().velocity = Vector3.back * Mathf.PI;
+            Host.Frames(2);
+            Assert.Equal(360f - 2f * 10f / Mathf.PI * 360f * 0.02f, drive.transform.localEulerAngles.x, 2);
+            Assert.Equal(360f - 2f * 360f * 0.02f, free.transform.localEulerAngles.x, 2);
+            Assert.Equal(360f - 2f * 360f * 0.02f, plain.transform.localEulerAngles.x, 2);
+            Assert.Equal(10f * (0.5f * (20f - Mathf.PI) - 1f), smoke.emission.rateOverTime.constant, 3);
+            motor.TorquePoint = 0.05f;
+            Host.Frame();
+            Assert.Equal(0f, smoke.emission.rateOverTime.constant);
+            steer.UpdateDirection(30f);
+            steer.UpdateDirection(30f);
+            Assert.Equal(30f, steer.transform.localEulerAngles.y, 3);
+            steer.UpdateDirection(10f);
+            Assert.Equal(10f, steer.transform.localEulerAngles.y, 3);
+        }
+
+        [Fact]
         public void WheelParticlesFollowTheSlipOverTheThreshold()
         {
             GameObject car = Body();
