@@ -8,7 +8,7 @@ public class FallingPlatformTrigger : Trigger {
     protected override bool OnExit(Component collider) {
         // When the base accepts the collider, the target gets a Rigidbody2D so gravity takes it.
         // This trigger then deactivates, so the drop happens once.
-        if (base.OnEnter(collider)) {
+        if (base.OnExit(collider)) {
             target.isStatic = false;
             target.AddComponent<Rigidbody2D>();
             gameObject.SetActive(false);

@@ -1,14 +1,12 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Rewired.Integration.UnityUI;
 using Zenrovan.Animations;
 using Zenrovan.Audio;
 using Zenrovan.Collections.InventorySystem;
 using System.Collections;
 using Zenrovan.Utility;
 using Zenrovan.FauxPhysics.Triggers;
-using Zenrovan.AudioEnums;
 using System.Collections.Generic;
 using Zenrovan.UserInput;
 using System.Linq;
@@ -16,8 +14,6 @@ using Zenrovan.AnalyticData;
 using Zenrovan.Events;
 using Zenrovan.Recording;
 using Zenrovan.FauxPhysics;
-using Rewired;
-using FauxPhysics;
 
 namespace Zenrovan
 {
@@ -910,7 +906,7 @@ namespace Zenrovan
             }
         }
 
-        public void OnDrop(BaseEventData eventData)
+        public void OnDrop(PointerEventData eventData)
         {
             if (currentState == blockSelectedState)
             {

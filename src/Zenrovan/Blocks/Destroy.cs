@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Zenrovan
+{
+    public class Destroy : MonoBehaviour
+    {
+    }
+}
