@@ -6,6 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 using Zenrovan;
+using Zenrovan.Audio;
 using Zenrovan.FauxPhysics;
 using Zenrovan.UserInput;
 using Zenrovan.Vehicle;
@@ -300,6 +301,41 @@ namespace Tests
             motor.TorquePoint = 0.5f;
             Host.Frame();
             Assert.False(flash.IsPlaying("Flash"));
+        }
+
+        private static EngineAudio.RPMAudio Layer(string clip, float rpm, float desiredInput, bool active) => new EngineAudio.RPMAudio
+        {
+            clip = AudioClip.Create(clip, 44100, 1, 44100, false), setting = Set(new AudioSetting(), "loop", true),
+            rpm = rpm, desiredInput = desiredInput, active = active
+        };
+
+        [Fact]
+        public void EngineAudioLayersFollowTorquePointAndThrottle()
+        {
+            GameObject car = Body();
+            Motor motor = Motor(car);
+            EngineAudio engine = Add<EngineAudio>(car, "rpmAudios", new[] { Layer("High", 0.8f, 1f, true), Layer("Idle", 0.2f, 0f, false) });
+            car.SetActive(true);
+            Host.SetAxis("Vertical", 1f);
+            motor.TorquePoint = 0.8f;
+            Host.Frames(2);
+            AudioSource[] sources = car.GetComponents<AudioSource>();
+            Assert.Equal(new[] { "High", "Idle" }, Array.ConvertAll(sources, a => a.clip.name));
+            Assert.True(sources[0].isPlaying && !sources[1].isPlaying);
+            Assert.Equal(1f, sources[0].volume, 4);
+            Assert.Equal(0.8f + 0.4f * 0.25f / 0.45f, sources[0].pitch, 4);
+            motor.TorquePoint = 0.675f;
+            Host.Frame();
+            Assert.Equal(Mathf.Sqrt(0.5f), sources[0].volume, 4);
+            Host.SetAxis("Vertical", 0f);
+            Host.Frame();
+            Assert.Equal(0f, sources[0].volume);
+            engine.Playing = false;
+            Host.Frames(2);
+            Assert.False(sources[0].isPlaying || sources[1].isPlaying);
+            engine.Playing = true;
+            Host.Frame();
+            Assert.True(sources[0].isPlaying && !sources[1].isPlaying);
         }
 
         [Fact]
