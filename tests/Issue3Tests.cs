@@ -43,7 +43,7 @@ namespace Tests
             T script = go.AddComponent<T>();
             foreach ((string field, object value) in fields)
             {
-                typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(script, value);
+                Set(script, field, value);
             }
             go.SetActive(true);
             return script;

@@ -18,27 +18,15 @@ namespace Tests
         private readonly CrossPlatformUserInput input = ScriptableObject.CreateInstance<CrossPlatformUserInput>();
         private Camera cam;
 
-        // The inspector's part: sets serialized fields (private ones and base classes' too).
-        private static void Set(object target, params object[] fields)
-        {
-            for (int i = 0; i < fields.Length; i += 2)
-            {
-                System.Type t = target.GetType();
-                FieldInfo f = null;
-                for (; f == null && t != null; t = t.BaseType)
-                {
-                    f = t.GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                }
-                f?.SetValue(target, fields[i + 1]);
-            }
-        }
-
         // Adds T with its fields set before Awake, as a scene load does.
         private T Add<T>(GameObject go, params object[] fields) where T : Component
         {
             go.SetActive(false);
             T c = go.AddComponent<T>();
-            Set(c, "inputObject", input);
+            if (FieldOf(typeof(T), "inputObject") != null)
+            {
+                Set(c, "inputObject", input);
+            }
             Set(c, fields);
             go.SetActive(true);
             return c;

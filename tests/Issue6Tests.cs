@@ -42,10 +42,6 @@ namespace Tests
         }
 
         /// <summary>The inspector's part: serialized fields (also of base classes) set before Awake.</summary>
-        private static FieldInfo Field(Type t, string name) => t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? Field(t.BaseType, name);
-        private static void Set(object o, string name, object value) => Field(o.GetType(), name).SetValue(o, value);
-        private static object Get(object o, string name) => Field(o.GetType(), name).GetValue(o);
-
         private static T Make<T>(GameObject go, params (string f, object v)[] fields) where T : Component
         {
             go.SetActive(false);
@@ -129,7 +125,7 @@ namespace Tests
         private static SceneControls Scenes(params (int index, int level, int chapter)[] scenes)
         {
             SceneControls controls = Asset<SceneControls>();
-            ((List<SceneControls.SceneEntry>)Get(controls, "scenes")).AddRange(scenes.Select(s => new SceneControls.SceneEntry { buildIndex = s.index,
+            ((List<SceneControls.SceneEntry>)Get<object>(controls, "scenes")).AddRange(scenes.Select(s => new SceneControls.SceneEntry { buildIndex = s.index,
                 properties = new List<Prop> { new Prop { key = "LevelNumber", value = s.level + "" }, new Prop { key = "Chapter", value = s.chapter + "" } } }));
             return controls;
         }
@@ -151,7 +147,7 @@ namespace Tests
             b.transform.position = new Vector2(5, -5.13f);
             Host.Frames(15);
             At(b, 9, 7.13f);
-            Assert.Equal((1, 1), (Sources, Get(misplaced, "count")));
+            Assert.Equal((1, 1), (Sources, Get<object>(misplaced, "count")));
         }
 
         [Fact]
@@ -181,7 +177,7 @@ namespace Tests
             Host.SetJoystickNames("Pad");
             BlockController pad = Block(1, 1);
             int spawned = 0;
-            ((UnityEvent)Get(pad, "onSpawned")).AddListener(() => spawned++);
+            ((UnityEvent)Get<object>(pad, "onSpawned")).AddListener(() => spawned++);
             pad.OnSpawn();
             Host.Frame();
             At(pad, 9, 7.13f);
@@ -218,7 +214,7 @@ namespace Tests
             Make<MatchTarget>(b.gameObject, ("target", target)).onMatch.AddListener(() => matched++);
             Send<IRotateBlockHandler>(b, (h, d) => h.OnRotateBlock(d, 1));
             Host.Frames(15);
-            Assert.Equal((270f, 1, 1), (Mathf.Round(b.transform.eulerAngles.z), Get(turns, "count"), matched));
+            Assert.Equal((270f, 1, 1), (Mathf.Round(b.transform.eulerAngles.z), Get<object>(turns, "count"), matched));
             Send<IConfirmButtonHandler>(b, (h, d) => h.OnConfirmButton(d));
             Assert.False(b.IsSelected);
             Host.Frames(15);
@@ -292,7 +288,7 @@ namespace Tests
         {
             BlockController b = Block(3, -5.13f);
             int deselected = 0, checks = 0;
-            ((UnityEvent)Get(b, "onDeselect")).AddListener(() => deselected++);
+            ((UnityEvent)Get<object>(b, "onDeselect")).AddListener(() => deselected++);
             MatchTarget match = Make<MatchTarget>(b.gameObject, ("target", b.transform));
             match.onMatch.AddListener(() => checks++);
             match.CheckPosition(true);

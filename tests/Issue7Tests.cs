@@ -15,21 +15,6 @@ namespace Tests
 {
     public class Issue7Tests : HostTest
     {
-        // The inspector's part: serialized fields (of the class or its bases), set before Awake.
-        private static FieldInfo Field(object o, string name)
-        {
-            for (Type t = o.GetType(); ; t = t.BaseType)
-                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo f) return f;
-        }
-
-        private static T Set<T>(T o, params object[] pairs)
-        {
-            for (int i = 0; i < pairs.Length; i += 2) Field(o, (string)pairs[i]).SetValue(o, pairs[i + 1]);
-            return o;
-        }
-
-        private static object Get(object o, string name) => Field(o, name).GetValue(o);
-
         private static T Add<T>(GameObject go, params object[] fields) where T : Component
         {
             bool active = go.activeSelf;
@@ -166,7 +151,7 @@ namespace Tests
         {
             Motor motor = Set(Motor(new GameObject()), "backfireChance", 1f);
             int backfires = 0;
-            ((UnityEvent)Get(motor, "backfireListeners")).AddListener(() => backfires++);
+            ((UnityEvent)Get<object>(motor, "backfireListeners")).AddListener(() => backfires++);
             Host.Frames(20);
             Assert.Equal(25f, motor.CalculatePower(0.5f, 0.5f), 3);
             motor.CalculatePower(1f, 0.2f);
@@ -259,7 +244,7 @@ namespace Tests
             Zenrovan.Vehicle.GroundedControl control = Add<Zenrovan.Vehicle.GroundedControl>(go,
                 "controlSprings", new[] { low, high }, "driveSprings", new[] { high, low }, "groundedSprings", new[] { high });
             List<string> events = new List<string>();
-            foreach (string name in new[] { "OnControl", "OnDrive", "OnGrounded" }) ((UnityBoolEvent)Get(control, name)).AddListener(v => events.Add(name + v));
+            foreach (string name in new[] { "OnControl", "OnDrive", "OnGrounded" }) ((UnityBoolEvent)Get<object>(control, name)).AddListener(v => events.Add(name + v));
             go.SetActive(true);
             Host.Frames(2);
             Assert.True(!control.ControlGrounded && control.DriveGrounded && !control.Grounded);

@@ -16,13 +16,6 @@ namespace Tests
 {
     public class Issue8Tests : HostTest
     {
-        private static FieldInfo FieldOf(Type type, string name) =>
-            type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? FieldOf(type.BaseType, name);
-
-        private static void Set(object target, string name, object value) => FieldOf(target.GetType(), name).SetValue(target, value);
-
-        private static T Get<T>(object target, string name) => (T)FieldOf(target.GetType(), name).GetValue(target);
-
         /// <summary>Adds T to a new object and sets its fields (the inspector's part) before its Awake.</summary>
         private static T Make<T>(GameObject go, params (string name, object value)[] fields) where T : Component
         {
