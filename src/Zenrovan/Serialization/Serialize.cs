@@ -54,7 +54,6 @@ namespace Zenrovan.Serialization
             {
                 JsonObjectContract contract = base.CreateObjectContract(objectType);
                 contract.DefaultCreator = () => RuntimeHelpers.GetUninitializedObject(objectType);
-                contract.DefaultCreatorNonPublic = false;
                 return contract;
             }
         }
