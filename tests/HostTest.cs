@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 namespace Tests
 {
@@ -31,6 +32,23 @@ namespace Tests
                 FieldOf(target.GetType(), (string)pairs[i]).SetValue(target, pairs[i + 1]);
             }
             return target;
+        }
+
+        /// <summary>Adds T with its serialized fields set before its Awake, as a scene load does; the object keeps its active state.</summary>
+        protected static T Add<T>(GameObject go, params object[] fields) where T : Component
+        {
+            bool active = go.activeSelf;
+            go.SetActive(false);
+            T c = Set(go.AddComponent<T>(), fields);
+            go.SetActive(active);
+            return c;
+        }
+
+        protected static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
+
+        protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
+        {
+            Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " got " + actual);
         }
 
         protected static T Get<T>(object target, string name)

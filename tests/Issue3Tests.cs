@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SocialPlatforms;
@@ -35,25 +34,11 @@ namespace Tests
             }
         }
 
-        /// <summary>The inspector's part: sets serialized fields before Awake.</summary>
-        private static T Build<T>(params (string field, object value)[] fields) where T : MonoBehaviour
-        {
-            GameObject go = new GameObject(typeof(T).Name);
-            go.SetActive(false);
-            T script = go.AddComponent<T>();
-            foreach ((string field, object value) in fields)
-            {
-                Set(script, field, value);
-            }
-            go.SetActive(true);
-            return script;
-        }
-
         [Fact]
         public void AchievementUnlockerReportsAfterRequiredTaps()
         {
             new GameObject("Social").AddComponent<SocialPlatformManager>();
-            AchievementUnlocker unlocker = Build<AchievementUnlocker>(("achievementID", "ACH_SQUEAK"), ("requiredTap", 2));
+            AchievementUnlocker unlocker = Add<AchievementUnlocker>(new GameObject(), "achievementID", "ACH_SQUEAK", "requiredTap", 2);
 
             ExecuteEvents.Execute(unlocker.gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
             Assert.Empty(Host.SteamAchievements);
@@ -71,7 +56,7 @@ namespace Tests
         public void BeachBallReportsOnceAtLocalHeight()
         {
             new GameObject("Social").AddComponent<SocialPlatformManager>();
-            BeachBall ball = Build<BeachBall>(("heightRequired", 5f));
+            BeachBall ball = Add<BeachBall>(new GameObject(), "heightRequired", 5f);
             GameObject parent = new GameObject("Parent");
             parent.transform.position = new Vector3(0f, 50f, 0f);
             ball.transform.SetParent(parent.transform, false);

@@ -1,4 +1,4 @@
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -18,19 +18,9 @@ namespace Tests
         private readonly CrossPlatformUserInput input = ScriptableObject.CreateInstance<CrossPlatformUserInput>();
         private Camera cam;
 
-        // Adds T with its fields set before Awake, as a scene load does.
-        private T Add<T>(GameObject go, params object[] fields) where T : Component
-        {
-            go.SetActive(false);
-            T c = go.AddComponent<T>();
-            if (FieldOf(typeof(T), "inputObject") != null)
-            {
-                Set(c, "inputObject", input);
-            }
-            Set(c, fields);
-            go.SetActive(true);
-            return c;
-        }
+        // HostTest.Add, with the input object set first where T has one.
+        private new T Add<T>(GameObject go, params object[] fields) where T : Component =>
+            HostTest.Add<T>(go, FieldOf(typeof(T), "inputObject") == null ? fields : new object[] { "inputObject", input }.Concat(fields).ToArray());
 
         private static GameObject Box(string name, Vector3 position, Vector3 scale, int layer = 0)
         {
@@ -40,8 +30,6 @@ namespace Tests
             go.AddComponent<BoxCollider>();
             return go;
         }
-
-        private static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
 
         private static ControlInput Axis(string axis, Vector3 direction)
         {
@@ -74,11 +62,6 @@ namespace Tests
         }
 
         private static bool Physical(Component c) => c.GetComponent<Collider>().enabled && !c.GetComponentInParent<Rigidbody>().isKinematic;
-
-        private static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
-        {
-            Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " got " + actual);
-        }
 
         [Fact]
         public void DragFollowsPointerAndRelease()

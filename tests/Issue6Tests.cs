@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Events;
@@ -39,19 +38,6 @@ namespace Tests
             new GameObject("EventSystem", typeof(EventSystem));
             Set(sounds, "clips", new[] { AudioClip.Create("clip", 441000, 1, 44100, false) });
             BlockController.AllBlockControllers.Clear();
-        }
-
-        /// <summary>The inspector's part: serialized fields (also of base classes) set before Awake.</summary>
-        private static T Make<T>(GameObject go, params (string f, object v)[] fields) where T : Component
-        {
-            go.SetActive(false);
-            T c = go.AddComponent<T>();
-            foreach ((string f, object v) in fields)
-            {
-                Set(c, f, v);
-            }
-            go.SetActive(true);
-            return c;
         }
 
         private static T Asset<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
@@ -93,23 +79,22 @@ namespace Tests
         private BlockController Block(float x, float y, Transform parent = null)
         {
             GameObject go = new GameObject("Block");
-            go.SetActive(false);
+            go.transform.SetParent(parent, false);
+            go.transform.position = new Vector2(x, y);
             foreach (Type t in new[] { typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Animator), typeof(SpriteRenderer), typeof(DotweenAnimator), typeof(RewindPosition), typeof(ComponentSnapshot) })
             {
                 go.AddComponent(t);
             }
-            go.transform.SetParent(parent, false);
-            go.transform.position = new Vector2(x, y);
             GameObject error = Child(go, "Error");
             error.AddComponent<ParticleSystem>();
             Child(go, "Trigger").AddComponent<EventTrigger>().gameObject.AddComponent<Trigger>();
             Child(go, "Mirror").AddComponent<Rigidbody2D>();
             go.GetComponentsInChildren<Rigidbody2D>(true).ToList().ForEach(r => r.gravityScale = 0);
             DotweenRotation clockwise = new DotweenRotation { rotation = new Vector3(0, 0, -90) };
-            return Make<BlockController>(go, ("dissolveAudio", sounds), ("destroyeAudio", sounds), ("collisionSounds", sounds), ("inventory", inventory),
-                ("prefabConnection", item), ("missplacementAnalytics", misplaced), ("rotationsAnalytics", turns), ("originalErrorState", error),
-                ("blockRenderer", go.GetComponent<SpriteRenderer>()), ("dissolveMaterial", dissolve), ("rotateClockwise", clockwise),
-                ("userInput", Asset<CrossPlatformUserInput>()), ("uiControlTransform", Child(go, "UI").transform));
+            return Add<BlockController>(go, "dissolveAudio", sounds, "destroyeAudio", sounds, "collisionSounds", sounds, "inventory", inventory,
+                "prefabConnection", item, "missplacementAnalytics", misplaced, "rotationsAnalytics", turns, "originalErrorState", error,
+                "blockRenderer", go.GetComponent<SpriteRenderer>(), "dissolveMaterial", dissolve, "rotateClockwise", clockwise,
+                "userInput", Asset<CrossPlatformUserInput>(), "uiControlTransform", Child(go, "UI").transform);
         }
 
         /// <summary>A block button; its prefab lies under an inactive holder, as an asset would.</summary>
@@ -119,7 +104,7 @@ namespace Tests
             holder.SetActive(false);
             Set(item, "prefab", Block(20, 0, holder.transform).gameObject);
             inventory.AddItem(item);
-            return Make<BlockButtonController>(new GameObject("Button"), ("inventory", inventory), ("prefabConnection", item));
+            return Add<BlockButtonController>(new GameObject("Button"), "inventory", inventory, "prefabConnection", item);
         }
 
         private static SceneControls Scenes(params (int index, int level, int chapter)[] scenes)
@@ -211,7 +196,7 @@ namespace Tests
             target.position = b.transform.position;
             target.rotation = Quaternion.Euler(0, 0, 270);
             int matched = 0;
-            Make<MatchTarget>(b.gameObject, ("target", target)).onMatch.AddListener(() => matched++);
+            Add<MatchTarget>(b.gameObject, "target", target).onMatch.AddListener(() => matched++);
             Send<IRotateBlockHandler>(b, (h, d) => h.OnRotateBlock(d, 1));
             Host.Frames(15);
             Assert.Equal((270f, 1, 1), (Mathf.Round(b.transform.eulerAngles.z), Get<object>(turns, "count"), matched));
@@ -289,7 +274,7 @@ namespace Tests
             BlockController b = Block(3, -5.13f);
             int deselected = 0, checks = 0;
             ((UnityEvent)Get<object>(b, "onDeselect")).AddListener(() => deselected++);
-            MatchTarget match = Make<MatchTarget>(b.gameObject, ("target", b.transform));
+            MatchTarget match = Add<MatchTarget>(b.gameObject, "target", b.transform);
             match.onMatch.AddListener(() => checks++);
             match.CheckPosition(true);
             GameObject trigger = b.GetComponentInChildren<EventTrigger>().gameObject;
@@ -330,7 +315,7 @@ namespace Tests
             new GameObject("Social").AddComponent<SocialPlatformManager>();
             LevelUnlocker.DeleteUnlockedLevel(false);
             GlobalEvent finish = Asset<GlobalEvent>();
-            LevelUnlocker unlocker = Make<LevelUnlocker>(new GameObject("Unlocker"), ("sceneControls", Scenes((5, 16, 2), (6, 9, 2))), ("finishLevelEvent", finish));
+            LevelUnlocker unlocker = Add<LevelUnlocker>(new GameObject("Unlocker"), "sceneControls", Scenes((5, 16, 2), (6, 9, 2)), "finishLevelEvent", finish);
             GameSaveManager save = GameSaveManager.Instance;
             for (int i = 1; i <= 80; i++)
             {
@@ -359,14 +344,14 @@ namespace Tests
         public void FallingPlatformDropsOnExitAndSpringFloorPushesOnce()
         {
             GameObject platform = new GameObject("Platform") { isStatic = true };
-            FallingPlatformTrigger falling = Make<FallingPlatformTrigger>(new GameObject("Falling"), ("target", platform), ("filterTag", "Player"));
+            FallingPlatformTrigger falling = Add<FallingPlatformTrigger>(new GameObject("Falling"), "target", platform, "filterTag", "Player");
             Collider2D player = new GameObject("Player", typeof(Rigidbody2D)) { tag = "Player" }.AddComponent<BoxCollider2D>();
             falling.SendMessage("OnTriggerExit2D", new GameObject("Stone").AddComponent<BoxCollider2D>());
             Assert.Null(platform.GetComponent<Rigidbody2D>());
             falling.SendMessage("OnTriggerExit2D", player);
             Assert.True(Body(platform.transform) && !platform.isStatic && !falling.gameObject.activeSelf);
 
-            SpringFloorTrigger spring = Make<SpringFloorTrigger>(new GameObject("Floor", typeof(BoxCollider2D)), ("springForce", new Vector2(0, 50)), ("triggerOnceOnly", true));
+            SpringFloorTrigger spring = Add<SpringFloorTrigger>(new GameObject("Floor", typeof(BoxCollider2D)), "springForce", new Vector2(0, 50), "triggerOnceOnly", true);
             Body(player).gravityScale = 0;
             spring.SendMessage("OnTriggerEnter2D", player);
             Host.Frame();
@@ -377,7 +362,7 @@ namespace Tests
         public void JoystickTutorialShowsEachStepsAnimationOnlyWithAGamepad()
         {
             GameObject go = new GameObject("Hint", typeof(RectTransform), typeof(Animator));
-            JoystickTutorialController tutorial = Make<JoystickTutorialController>(go, ("joystickTutorialAnimator", Anim(go.transform)));
+            JoystickTutorialController tutorial = Add<JoystickTutorialController>(go, "joystickTutorialAnimator", Anim(go.transform));
             tutorial.OnTutorialStepChange(1);
             Assert.False(go.activeSelf);
             Host.SetJoystickNames("Pad");
@@ -397,7 +382,7 @@ namespace Tests
         {
             SkeletonRenderer skeleton = new GameObject("Eye", typeof(SkeletonRenderer)).GetComponent<SkeletonRenderer>();
             Spine.Bone bone = Host.AddBone(skeleton.skeleton, "eye", Vector2.zero);
-            SpineBoneFollowMouse follow = Make<SpineBoneFollowMouse>(skeleton.gameObject, ("skeletonRenderer", skeleton), ("boneName", "eye"));
+            SpineBoneFollowMouse follow = Add<SpineBoneFollowMouse>(skeleton.gameObject, "skeletonRenderer", skeleton, "boneName", "eye");
             GameObject evil = new GameObject("Evil") { tag = "Player Evil" };
             BlockController b = Block(1, 1);
             Host.Frame();
@@ -468,8 +453,8 @@ namespace Tests
             Texture2D decal = new Texture2D(4, 4);
             leaf.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
             leaf.transform.localPosition = Vector2.down;
-            Make<StaticBlockLoader>(leaf.gameObject, ("spriteRenderer", leaf), ("sceneControls", scenes),
-                ("bottomDecalTextures", new Texture[] { null, decal }), ("bottomDecalTint", new[] { Color.white, Color.red }));
+            Add<StaticBlockLoader>(leaf.gameObject, "spriteRenderer", leaf, "sceneControls", scenes,
+                "bottomDecalTextures", new Texture[] { null, decal }, "bottomDecalTint", new[] { Color.white, Color.red });
             MaterialPropertyBlock block = new MaterialPropertyBlock();
             leaf.GetPropertyBlock(block);
             Assert.True(block.GetTexture("_DecalTex") == decal && block.GetTexture("_MainTex") == leaf.sprite.texture && block.GetColor("_DecalColor") == Color.red);

@@ -15,15 +15,6 @@ namespace Tests
 {
     public class Issue7Tests : HostTest
     {
-        private static T Add<T>(GameObject go, params object[] fields) where T : Component
-        {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            T c = Set(go.AddComponent<T>(), fields);
-            go.SetActive(active);
-            return c;
-        }
-
         private static GameObject Child(GameObject parent, float x, float y = 0f)
         {
             GameObject go = new GameObject("Child");

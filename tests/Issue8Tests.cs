@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using SelreTor;
 using UnityEngine;
 using Xunit;
@@ -16,20 +15,6 @@ namespace Tests
 {
     public class Issue8Tests : HostTest
     {
-        /// <summary>Adds T to a new object and sets its fields (the inspector's part) before its Awake.</summary>
-        private static T Make<T>(GameObject go, params (string name, object value)[] fields) where T : Component
-        {
-            bool active = go.activeSelf;
-            go.SetActive(false);
-            T script = go.AddComponent<T>();
-            foreach ((string name, object value) in fields)
-            {
-                Set(script, name, value);
-            }
-            go.SetActive(active);
-            return script;
-        }
-
         private static Material NewMaterial() => new Material(Shader.Find("Standard"));
 
         public class Receiver : MonoBehaviour
@@ -61,7 +46,7 @@ namespace Tests
                 UnityFloatEvent onInitialize = new UnityFloatEvent();
                 float reported = -1f;
                 onInitialize.AddListener(v => reported = v);
-                editing = Make<MaterialPropertyEditing>(new GameObject(), ("material", material), ("propertyType", type), ("property", property), ("OnInitialize", onInitialize));
+                editing = Add<MaterialPropertyEditing>(new GameObject(), "material", material, "propertyType", type, "property", property, "OnInitialize", onInitialize);
                 Assert.Equal(expected, reported);
             }
 
@@ -80,7 +65,7 @@ namespace Tests
         {
             Material material = NewMaterial();
             material.SetColor("_Color", Color.black);
-            MaterialColorFading fading = Make<MaterialColorFading>(new GameObject(), ("effectMaterial", material), ("lerpSpeed", 2f));
+            MaterialColorFading fading = Add<MaterialColorFading>(new GameObject(), "effectMaterial", material, "lerpSpeed", 2f);
             fading.desiredColor = Color.red;
 
             Host.Frames(3);
@@ -105,9 +90,9 @@ namespace Tests
             Material shared = NewMaterial();
             MeshRenderer ground = new GameObject().AddComponent<MeshRenderer>(), other = new GameObject().AddComponent<MeshRenderer>();
             ground.sharedMaterial = other.sharedMaterial = shared;
-            Make<AntiMovementTexture>(ground.gameObject, ("targetPlayerRigidbody", true), ("axisToMove", new AxisToggle { x = true, y = true, z = true }),
-                ("multiplier", Vector3.one), ("switchYXAxis", true));
-            Make<AntiMovementTexture>(other.gameObject, ("targetRigidbody", body), ("axisToMove", new AxisToggle { x = true }), ("multiplier", Vector3.one));
+            Add<AntiMovementTexture>(ground.gameObject, "targetPlayerRigidbody", true, "axisToMove", new AxisToggle { x = true, y = true, z = true },
+                "multiplier", Vector3.one, "switchYXAxis", true);
+            Add<AntiMovementTexture>(other.gameObject, "targetRigidbody", body, "axisToMove", new AxisToggle { x = true }, "multiplier", Vector3.one);
             Host.Frames(2);
 
             Assert.NotSame(shared, ground.sharedMaterial);
@@ -125,7 +110,7 @@ namespace Tests
                 Host.SetSystemMemorySize(memory);
                 GameObject go = new GameObject();
                 go.AddComponent<MeshRenderer>();
-                Make<DeviceDependantMaterials>(go, ("highQualityMaterial", high), ("mediumQualityMaterial", medium), ("lowQualityMaterial", low));
+                Add<DeviceDependantMaterials>(go, "highQualityMaterial", high, "mediumQualityMaterial", medium, "lowQualityMaterial", low);
                 Assert.Same(expected, go.GetComponent<Renderer>().sharedMaterial);
             }
         }
@@ -135,7 +120,7 @@ namespace Tests
         {
             GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
             camera.transform.position = new Vector3(0f, 0f, 10f);
-            LensFlare single = Make<LensFlareScale>(new GameObject()).GetComponent<LensFlare>();
+            LensFlare single = Add<LensFlareScale>(new GameObject()).GetComponent<LensFlare>();
 
             GameObject group = new GameObject("Group");
             GameObject target = new GameObject("Target");
@@ -147,7 +132,7 @@ namespace Tests
                 flares[i].transform.SetParent(group.transform, false);
                 flares[i].brightness = i + 1;
             }
-            Make<LensFlareGroupScale>(group, ("target", target.transform), ("intensity", 4f));
+            Add<LensFlareGroupScale>(group, "target", target.transform, "intensity", 4f);
             Host.Frames(6);
 
             Assert.Equal(0.5f, single.brightness, 5);
@@ -176,7 +161,7 @@ namespace Tests
             go.AddComponent<MeshFilter>().sharedMesh = shared;
             SortingSetLayer layer = new SortingSetLayer();
             Set(layer, "sortingLayerName", "Front");
-            Make<MeshExtension>(go, ("markDynamic", true), ("alterSortingOrder", true), ("layer", layer), ("orderInLayer", 3));
+            Add<MeshExtension>(go, "markDynamic", true, "alterSortingOrder", true, "layer", layer, "orderInLayer", 3);
             go.SetActive(true);
             MeshRenderer renderer = go.GetComponent<MeshRenderer>();
             Assert.Equal("Front", renderer.sortingLayerName);
@@ -229,7 +214,7 @@ namespace Tests
         {
             GameObject go = new GameObject();
             ParticleSystem system = go.AddComponent<ParticleSystem>();
-            ParticleSystemExtension extension = Make<ParticleSystemExtension>(go, ("colors", new[] { Color.red, Color.blue }));
+            ParticleSystemExtension extension = Add<ParticleSystemExtension>(go, "colors", new[] { Color.red, Color.blue });
             extension.ChangeColor(1);
             Assert.Equal(Color.blue, system.main.startColor.color);
         }
@@ -344,7 +329,7 @@ namespace Tests
 
             GameObject go = new GameObject();
             go.AddComponent<Camera>().fieldOfView = 60f;
-            Make<CameraZoomWithAspect>(go, ("multiplier", 2f));
+            Add<CameraZoomWithAspect>(go, "multiplier", 2f);
             Assert.Equal(60f + 2f * 1080f / 1920f, go.GetComponent<Camera>().fieldOfView, 4);
         }
     }
