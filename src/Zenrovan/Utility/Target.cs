@@ -13,11 +13,13 @@ namespace Zenrovan.Utility
     }
 
     /// <summary>
-    /// A target: a transform, or nothing
+    /// A target: a transform, a fixed position, or nothing
     /// </summary>
     public class Target
     {
         private readonly Transform transform;
+        private readonly Vector3 position;
+        private readonly bool hasPosition;
 
         public Target()
         {
@@ -28,10 +30,16 @@ namespace Zenrovan.Utility
             this.transform = transform;
         }
 
-        public bool IsEmpty => !transform;
+        public Target(Vector3 position)
+        {
+            this.position = position;
+            hasPosition = true;
+        }
+
+        public bool IsEmpty => !transform && !hasPosition;
 
         public Transform Transform => transform;
 
-        public Vector3 Position => transform.position;
+        public Vector3 Position => transform ? transform.position : position;
     }
 }
