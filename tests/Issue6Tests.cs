@@ -319,7 +319,7 @@ namespace Tests
             foreach ((int layer, float speed) in new[] { (0, 0.01f), (0, 0.1f), (8, 1f) })
             {
                 other.gameObject.layer = layer;
-                b.SendMessage("OnCollisionEnter2D", Host.MakeCollision2D(other, b.GetComponent<Collider2D>(), new Vector2(speed, 0)));
+                b.SendMessage("OnCollisionEnter2D", Host.MakeCollision2D(other, new Vector2(speed, 0)));
             }
             Assert.Equal((1, 0.5f), (Sources, Object.FindObjectOfType<AudioSource>().volume));
         }

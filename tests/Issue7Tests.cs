@@ -363,11 +363,11 @@ namespace Tests
             WheelCollider wheel = Wheel(car, 0f);
             car.SetActive(true);
             ParticleSystem particles = Add<WheelParticles>(new GameObject(), "wheelCollider", wheel).GetComponent<ParticleSystem>();
-            Host.SetWheelSlip(wheel, -0.5f, 0f);
+            Host.SetWheelSlip(wheel, -0.5f);
             Host.Frames(60);
             Assert.Equal(5f, particles.main.startLifetime.constant);
             Assert.Equal(5f, particles.emission.rateOverTime.constant, 2);
-            Host.SetWheelSlip(wheel, 0.2f, 0f);
+            Host.SetWheelSlip(wheel, 0.2f);
             Host.Frames(60);
             Assert.Equal(0f, particles.main.startLifetime.constant);
             Assert.Equal(0f, particles.emission.rateOverTime.constant, 2);

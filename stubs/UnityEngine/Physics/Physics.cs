@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Physics, RaycastHit, LayerMask, QueryTriggerInteraction, Collision,
-// Collision2D and ContactPoint (Unity engine, not rebuilt): gravity, raycasts against the enabled
+// Stand-in for UnityEngine.Physics, RaycastHit, LayerMask, QueryTriggerInteraction, Collision
+// and Collision2D (Unity engine, not rebuilt): gravity, raycasts against the enabled
 // colliders, and the physics step that moves the bodies. No collision solving: the host's part
 // builds collisions (Host.MakeCollision...) and sends them with SendMessage.
 using System.Collections.Generic;
@@ -80,7 +80,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider == null ? null : collider.transform;
@@ -94,27 +93,16 @@ namespace UnityEngine
         public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
-    }
-
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
         public Vector3 relativeVelocity { get; internal set; }
         public Vector3 impulse { get; internal set; }
-        public ContactPoint[] contacts { get; internal set; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Vector2 relativeVelocity { get; internal set; }
     }
@@ -122,21 +110,15 @@ namespace UnityEngine
     public static partial class Host
     {
         /// <summary>A collision with the other object's collider, as the engine would send it in OnCollisionEnter/Stay/Exit.</summary>
-        public static Collision MakeCollision(Collider collider, Vector3 relativeVelocity, Vector3 impulse, params ContactPoint[] contacts)
+        public static Collision MakeCollision(Collider collider, Vector3 relativeVelocity, Vector3 impulse)
         {
-            return new Collision { collider = collider, relativeVelocity = relativeVelocity, impulse = impulse, contacts = contacts };
-        }
-
-        /// <summary>A contact between this object's collider and the other's, for MakeCollision.</summary>
-        public static ContactPoint MakeContact(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
-        {
-            return new ContactPoint { point = point, normal = normal, thisCollider = thisCollider, otherCollider = otherCollider };
+            return new Collision { collider = collider, relativeVelocity = relativeVelocity, impulse = impulse };
         }
 
         /// <summary>A 2D collision with the other object's collider, as the engine would send it in OnCollisionEnter2D.</summary>
-        public static Collision2D MakeCollision2D(Collider2D collider, Collider2D otherCollider, Vector2 relativeVelocity)
+        public static Collision2D MakeCollision2D(Collider2D collider, Vector2 relativeVelocity)
         {
-            return new Collision2D { collider = collider, otherCollider = otherCollider, relativeVelocity = relativeVelocity };
+            return new Collision2D { collider = collider, relativeVelocity = relativeVelocity };
         }
     }
 }

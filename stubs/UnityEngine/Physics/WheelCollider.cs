@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         private WheelHit groundHit;
         private float spin;
-        internal float forwardSlip, sidewaysSlip;
+        internal float forwardSlip;
 
         public float radius { get; set; } = 0.5f;
         public float motorTorque { get; set; }
@@ -38,7 +38,7 @@ namespace UnityEngine
         {
             Rigidbody body = attachedRigidbody;
             isGrounded = Physics.Cast(new Ray(transform.position, -transform.up), radius, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore, body, out RaycastHit ground);
-            groundHit = isGrounded ? new WheelHit { point = ground.point, normal = ground.normal, collider = ground.collider, forwardSlip = forwardSlip, sidewaysSlip = sidewaysSlip } : default(WheelHit);
+            groundHit = isGrounded ? new WheelHit { point = ground.point, forwardSlip = forwardSlip } : default(WheelHit);
             if (!body)
             {
                 return;
@@ -57,20 +57,16 @@ namespace UnityEngine
 
     public struct WheelHit
     {
-        public Collider collider { get; set; }
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float forwardSlip { get; set; }
-        public float sidewaysSlip { get; set; }
     }
 
     public static partial class Host
     {
-        /// <summary>Sets the slip that the wheel's ground hits report (the engine's tyre model is not rebuilt).</summary>
-        public static void SetWheelSlip(WheelCollider wheel, float forwardSlip, float sidewaysSlip)
+        /// <summary>Sets the forward slip that the wheel's ground hits report (the engine's tyre model is not rebuilt).</summary>
+        public static void SetWheelSlip(WheelCollider wheel, float forwardSlip)
         {
             wheel.forwardSlip = forwardSlip;
-            wheel.sidewaysSlip = sidewaysSlip;
         }
     }
 }
