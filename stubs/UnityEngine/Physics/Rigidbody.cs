@@ -4,6 +4,8 @@ namespace UnityEngine
 {
     public class Rigidbody : Component
     {
+        // Unity's default; no script changes it.
+        private const float angularDrag = 0.05f;
         private Vector3 acceleration, velocityChange, angularAcceleration, angularVelocityChange;
         private Vector3? movePosition;
         private Quaternion? moveRotation;
@@ -15,7 +17,6 @@ namespace UnityEngine
 
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public Vector3 velocity { get; set; }

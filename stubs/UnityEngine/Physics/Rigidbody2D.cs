@@ -1,30 +1,23 @@
-// Stand-in for UnityEngine.Rigidbody2D, RigidbodyType2D and ForceMode2D (Unity engine, not
-// rebuilt): a plain dynamic body that integrates force, gravity and drag once per physics step.
+// Stand-in for UnityEngine.Rigidbody2D (Unity engine, not rebuilt): a plain body that, unless
+// kinematic, integrates force, gravity and angular drag once per physics step.
 namespace UnityEngine
 {
     public class Rigidbody2D : Component
     {
-        private Vector2 acceleration, velocityChange;
-        private Vector2? movePosition;
+        // Unity's default; no script changes it.
+        private const float angularDrag = 0.05f;
+        private Vector2 acceleration;
 
         static Rigidbody2D()
         {
             Physics.Hook();
         }
 
-        public RigidbodyType2D bodyType { get; set; }
+        public bool isKinematic { get; set; }
         public float mass { get; set; } = 1f;
         public float gravityScale { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
-
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
 
         public Vector2 position
         {
@@ -38,51 +31,21 @@ namespace UnityEngine
             set { transform.rotation = Quaternion.Euler(0f, 0f, value); }
         }
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        public void AddForce(Vector2 force)
         {
-            if (mode == ForceMode2D.Force)
-            {
-                acceleration += force / mass;
-            }
-            else
-            {
-                velocityChange += force / mass;
-            }
-        }
-
-        public void MovePosition(Vector2 position)
-        {
-            movePosition = position;
+            acceleration += force / mass;
         }
 
         internal void Step(float dt)
         {
-            if (movePosition.HasValue)
+            if (!isKinematic)
             {
-                position = movePosition.Value;
-                movePosition = null;
-            }
-            if (bodyType == RigidbodyType2D.Dynamic)
-            {
-                velocity = (velocity + (acceleration + (Vector2)Physics.gravity * gravityScale) * dt + velocityChange) * Mathf.Clamp01(1f - drag * dt);
+                velocity += (acceleration + (Vector2)Physics.gravity * gravityScale) * dt;
                 angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
                 position += velocity * dt;
                 rotation += angularVelocity * dt;
             }
-            acceleration = velocityChange = Vector2.zero;
+            acceleration = Vector2.zero;
         }
-    }
-
-    public enum RigidbodyType2D
-    {
-        Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
-    }
-
-    public enum ForceMode2D
-    {
-        Force = 0,
-        Impulse = 1
     }
 }
