@@ -37,11 +37,7 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem)
         {
-            currentInputModule = eventSystem;
         }
-
-        internal EventSystem currentInputModule;
-        public GameObject selectedObject => EventSystem.current ? EventSystem.current.currentSelectedGameObject : null;
     }
 
     public class PointerEventData : BaseEventData
@@ -49,13 +45,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public int pointerId { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
     }
 
     public class AxisEventData : BaseEventData
@@ -64,7 +53,6 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public Vector2 moveVector { get; set; }
         public MoveDirection moveDir { get; set; }
     }
 

@@ -1,16 +1,12 @@
 // Stand-in for UnityEngine.EventSystems.EventTrigger (Unity engine, not rebuilt): the entries set in
-// the inspector are called when their event reaches the object.
+// the inspector (pointer-down entries: the only event the scenes use) are called when a pointer goes
+// down on the object.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public enum EventTriggerType
-    {
-        PointerDown = 2
-    }
-
     public class EventTrigger : MonoBehaviour, IPointerDownHandler
     {
         [Serializable]
@@ -21,7 +17,6 @@ namespace UnityEngine.EventSystems
         [Serializable]
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerDown;
             public TriggerEvent callback = new TriggerEvent();
         }
 
@@ -31,10 +26,7 @@ namespace UnityEngine.EventSystems
         {
             foreach (Entry entry in triggers)
             {
-                if (entry.eventID == EventTriggerType.PointerDown)
-                {
-                    entry.callback.Invoke(eventData);
-                }
+                entry.callback.Invoke(eventData);
             }
         }
     }
