@@ -10,8 +10,7 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour
     {
-        private List<string> names = new List<string>();
-        private List<AnimationClip> clips = new List<AnimationClip>();
+        private readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         private string playing;
 
         public void AddClip(AnimationClip clip, string newName)
@@ -21,19 +20,12 @@ namespace UnityEngine
                 Debug.LogError("Can't add a null clip.");
                 return;
             }
-            int index = names.IndexOf(newName);
-            if (index >= 0)
-            {
-                clips[index] = clip;
-                return;
-            }
-            names.Add(newName);
-            clips.Add(clip);
+            clips[newName] = clip;
         }
 
         public bool Play(string animation)
         {
-            if (!names.Contains(animation))
+            if (!clips.ContainsKey(animation))
             {
                 Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
                 return false;
