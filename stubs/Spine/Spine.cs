@@ -34,12 +34,6 @@ namespace Spine
             WorldX = (parent != null ? parent.WorldX : 0f) + X;
             WorldY = (parent != null ? parent.WorldY : 0f) + Y;
         }
-
-        public void WorldToLocal(float worldX, float worldY, out float localX, out float localY)
-        {
-            localX = worldX - WorldX;
-            localY = worldY - WorldY;
-        }
     }
 
     public class Animation
@@ -96,8 +90,7 @@ namespace Spine.Unity
 
         public static Vector2 WorldToLocal(this Bone bone, Vector2 worldPosition)
         {
-            bone.WorldToLocal(worldPosition.x, worldPosition.y, out float x, out float y);
-            return new Vector2(x, y);
+            return new Vector2(worldPosition.x - bone.WorldX, worldPosition.y - bone.WorldY);
         }
     }
 }

@@ -91,7 +91,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) => properties.Set(name, value);
         public void SetVector(string name, Vector4 value) => properties.Set(name, value);
         public void SetTexture(string name, Texture value) => properties.Set(name, value);
-        public float GetFloat(string name) => properties.Get<float>(name);
         public Color GetColor(string name) => properties.Get<Color>(name);
         public Vector4 GetVector(string name) => properties.Get<Vector4>(name);
         public Texture GetTexture(string name) => properties.Get<Texture>(name);
