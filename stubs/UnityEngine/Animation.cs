@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Animation and AnimationClip (legacy animation; playback is not rebuilt):
-// the component keeps its clips by name and which one plays, until another plays or it is stopped.
+// the component keeps the names of its clips and which one plays, until another plays or it is stopped.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,7 +10,8 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour
     {
-        private readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+        // Playback is not rebuilt, so only the clips' names are kept (a list, so Instantiate copies it).
+        private List<string> names = new List<string>();
         private string playing;
 
         public void AddClip(AnimationClip clip, string newName)
@@ -20,12 +21,15 @@ namespace UnityEngine
                 Debug.LogError("Can't add a null clip.");
                 return;
             }
-            clips[newName] = clip;
+            if (!names.Contains(newName))
+            {
+                names.Add(newName);
+            }
         }
 
         public bool Play(string animation)
         {
-            if (!clips.ContainsKey(animation))
+            if (!names.Contains(animation))
             {
                 Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
                 return false;
