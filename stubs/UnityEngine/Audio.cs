@@ -19,25 +19,14 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        private AudioClip m_audioClip;
         private float m_Volume = 1f;
         private float m_Pitch = 1f;
-        private bool m_Loop;
         private bool playing;
         private float position;
         private float lastTime;
 
-        public AudioClip clip
-        {
-            get { return m_audioClip; }
-            set { m_audioClip = value; }
-        }
-
-        public bool loop
-        {
-            get { return m_Loop; }
-            set { m_Loop = value; }
-        }
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
 
         public float volume
         {
