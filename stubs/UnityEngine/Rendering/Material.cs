@@ -22,25 +22,25 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Property values by name; an unset property reads as its type's default.</summary>
-    internal sealed class PropertySheet
+    /// <summary>Property values by name (or by name hash, for the animator); an unset property reads as its type's default.</summary>
+    internal sealed class PropertySheet<TKey>
     {
-        internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        internal readonly Dictionary<TKey, object> values = new Dictionary<TKey, object>();
 
-        public T Get<T>(string name)
+        public T Get<T>(TKey name)
         {
             return values.TryGetValue(name, out object value) && value is T t ? t : default;
         }
 
-        public void Set(string name, object value)
+        public void Set(TKey name, object value)
         {
             values[name] = value;
         }
 
-        public void CopyTo(PropertySheet target)
+        public void CopyTo(PropertySheet<TKey> target)
         {
             target.values.Clear();
-            foreach (KeyValuePair<string, object> pair in values)
+            foreach (KeyValuePair<TKey, object> pair in values)
             {
                 target.values[pair.Key] = pair.Value;
             }
@@ -49,7 +49,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        internal readonly PropertySheet properties = new PropertySheet();
+        internal readonly PropertySheet<string> properties = new PropertySheet<string>();
 
         public Shader shader { get; set; }
 
@@ -85,7 +85,7 @@ namespace UnityEngine
 
     public sealed class MaterialPropertyBlock
     {
-        internal readonly PropertySheet properties = new PropertySheet();
+        internal readonly PropertySheet<string> properties = new PropertySheet<string>();
 
         public void SetFloat(string name, float value) => properties.Set(name, value);
         public void SetColor(string name, Color value) => properties.Set(name, value);
