@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Animation and AnimationClip (legacy animation; playback is not rebuilt):
-// the component keeps its clips by name and which one plays, until another plays or it is stopped.
+// the component keeps the names of its clips and which one plays, until another plays or it is stopped.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,8 +10,8 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour
     {
+        // Playback is not rebuilt, so only the clips' names are kept (a list, so Instantiate copies it).
         private List<string> names = new List<string>();
-        private List<AnimationClip> clips = new List<AnimationClip>();
         private string playing;
 
         public void AddClip(AnimationClip clip, string newName)
@@ -21,14 +21,10 @@ namespace UnityEngine
                 Debug.LogError("Can't add a null clip.");
                 return;
             }
-            int index = names.IndexOf(newName);
-            if (index >= 0)
+            if (!names.Contains(newName))
             {
-                clips[index] = clip;
-                return;
+                names.Add(newName);
             }
-            names.Add(newName);
-            clips.Add(clip);
         }
 
         public bool Play(string animation)
