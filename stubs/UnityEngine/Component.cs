@@ -25,12 +25,9 @@ namespace UnityEngine
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -39,22 +36,12 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
-            gameObject.SendMessage(methodName, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessageUpwards(methodName, value, options);
+            gameObject.SendMessage(methodName, null, options);
         }
 
         public void SendMessageUpwards(string methodName, SendMessageOptions options)
         {
-            gameObject.SendMessageUpwards(methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.BroadcastMessage(methodName, value, options);
+            gameObject.SendMessageUpwards(methodName, null, options);
         }
     }
 
@@ -90,32 +77,17 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Host.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Host.AddInvoke(this, methodName, time, repeatRate);
+            Host.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke()
         {
-            Host.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Host.CancelInvoke(this, methodName);
+            Host.CancelInvoke(this);
         }
 
         public bool IsInvoking()
         {
-            return Host.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Host.IsInvoking(this, methodName);
+            return Host.IsInvoking(this);
         }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -123,19 +95,9 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            return Host.StartCoroutine(this, (IEnumerator)Host.CallMessage(this, methodName, value));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Host.StopCoroutines(this, routine);
-        }
-
         public void StopAllCoroutines()
         {
-            Host.StopCoroutines(this, null);
+            Host.StopCoroutines(this);
         }
 
         public static void print(object message)

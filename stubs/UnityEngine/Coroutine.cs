@@ -2,7 +2,6 @@
 // the state the host's frame loop steps.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -13,16 +12,15 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool done;
         internal int stepFrame;
         internal float waitUntil;
-        internal Coroutine waitFor;
-        internal Func<bool> keepWaiting;
+        internal CustomYieldInstruction waitFor;
 
         internal bool Ready()
         {
-            return Time.time >= waitUntil && (waitFor == null || waitFor.done) && (keepWaiting == null || !keepWaiting());
+            return Time.time >= waitUntil && (waitFor == null || !waitFor.keepWaiting);
         }
     }
 
@@ -37,10 +35,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 
@@ -64,17 +58,5 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
     }
 }

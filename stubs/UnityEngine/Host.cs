@@ -23,7 +23,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float due;
-            public float repeat;
         }
 
         /// <summary>Runs one frame: Start, one physics step, Update, Invoke, coroutines, LateUpdate, destroys.</summary>
@@ -297,19 +296,19 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + delay, repeat = repeat });
+            invokes.Add(new PendingInvoke { owner = owner, method = method, due = Time.time + delay });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.owner == owner);
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
+        internal static bool IsInvoking(MonoBehaviour owner)
         {
-            return invokes.Any(i => i.owner == owner && (method == null || i.method == method));
+            return invokes.Any(i => i.owner == owner);
         }
 
         private static void RunInvokes()
@@ -320,14 +319,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (call.repeat > 0f)
-                {
-                    call.due += call.repeat;
-                }
-                else
-                {
-                    invokes.Remove(call);
-                }
+                invokes.Remove(call);
                 if (call.owner)
                 {
                     CallMessage(call.owner, call.method);
@@ -338,16 +330,15 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine coroutine = new Coroutine { owner = owner };
-            coroutine.stack.Push(routine);
+            Coroutine coroutine = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(coroutine);
             Step(coroutine);
             return coroutine;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Coroutine coroutine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == owner && (coroutine == null || c == coroutine)).ToList())
+            foreach (Coroutine c in coroutines.Where(c => c.owner == owner).ToList())
             {
                 c.done = true;
                 coroutines.Remove(c);
@@ -378,52 +369,26 @@ namespace UnityEngine
             c.stepFrame = Time.frameCount;
             c.waitUntil = 0f;
             c.waitFor = null;
-            c.keepWaiting = null;
-            while (c.stack.Count > 0)
+            bool more;
+            try
             {
-                IEnumerator top = c.stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    more = false;
-                    c.stack.Clear();
-                }
-                if (!more)
-                {
-                    if (c.stack.Count > 0)
-                    {
-                        c.stack.Pop();
-                    }
-                    continue;
-                }
-                switch (top.Current)
-                {
-                    case WaitForSeconds wait:
-                        c.waitUntil = Time.time + wait.seconds;
-                        return;
-                    case Coroutine other:
-                        if (!other.done)
-                        {
-                            c.waitFor = other;
-                            return;
-                        }
-                        continue;
-                    case CustomYieldInstruction custom:
-                        c.keepWaiting = () => custom.keepWaiting;
-                        return;
-                    case IEnumerator nested:
-                        c.stack.Push(nested);
-                        continue;
-                    default:
-                        return;
-                }
+                more = c.routine.MoveNext();
             }
-            c.done = true;
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
+            }
+            switch (more ? c.routine.Current : null)
+            {
+                case WaitForSeconds wait:
+                    c.waitUntil = Time.time + wait.seconds;
+                    break;
+                case CustomYieldInstruction custom:
+                    c.waitFor = custom;
+                    break;
+            }
+            c.done = !more;
         }
 
         internal static void ScheduleDestroy(Object target, float delay)

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Object (Unity engine, not rebuilt): identity, destroyed-is-null,
 // Destroy at the end of the frame, Instantiate as a deep clone, and the scene searches.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -18,8 +17,6 @@ namespace UnityEngine
             get { return objectName; }
             set { objectName = value; }
         }
-
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID()
         {
@@ -70,38 +67,9 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Host.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Clone(original, null, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, null, null);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, null, null, null);
+            return (T)Cloner.Clone(original);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -109,46 +77,22 @@ namespace UnityEngine
             return FindObjectsOfType<T>().FirstOrDefault();
         }
 
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
-        }
-
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>();
+            List<T> found = new List<T>();
             foreach (GameObject go in Host.LiveObjects())
             {
                 if (!go.activeInHierarchy)
                 {
                     continue;
                 }
-                if (type.IsInstanceOfType(go))
+                if (go is T t)
                 {
-                    found.Add(go);
+                    found.Add(t);
                 }
-                found.AddRange(go.components.Where(c => type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled)));
+                found.AddRange(go.components.OfType<T>().Where(c => !(c is Behaviour b && !b.enabled)));
             }
             return found.ToArray();
         }
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

@@ -171,7 +171,7 @@ namespace UnityEngine
 
     internal static class Cloner
     {
-        public static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
+        public static Object Clone(Object original)
         {
             if (original is ScriptableObject asset)
             {
@@ -185,12 +185,8 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject rootCopy = CloneHierarchy(root, map);
             rootCopy.name = root.name + "(Clone)";
-            rootCopy.transform.SetParent(parent, false);
-            if (position.HasValue)
-            {
-                rootCopy.transform.position = position.Value;
-                rootCopy.transform.rotation = rotation.Value;
-            }
+            // The copied transform state holds the original's parent: the clone starts at the root.
+            rootCopy.transform.SetParent(null, false);
             foreach (KeyValuePair<Object, Object> pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
             {
                 SerializedFields.Copy(pair.Key, pair.Value, map);
@@ -218,9 +214,6 @@ namespace UnityEngine
                 Host.AddComponent(copy, typeof(RectTransform));
             }
             SerializedFields.Copy(source.transform, copy.transform, null);
-            copy.transform.localPosition = source.transform.localPosition;
-            copy.transform.localRotation = source.transform.localRotation;
-            copy.transform.localScale = source.transform.localScale;
             map[source.transform] = copy.transform;
             foreach (Component c in source.components.Where(c => !(c is Transform) && !c.destroyed))
             {
