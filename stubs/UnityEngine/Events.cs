@@ -13,26 +13,11 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized]
-        internal List<Delegate> listeners = new List<Delegate>();
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return 0;
-        }
+        private List<Delegate> listeners = new List<Delegate>();
 
         protected void Add(Delegate call)
         {
             listeners.Add(call);
-        }
-
-        protected void Remove(Delegate call)
-        {
-            listeners.Remove(call);
         }
 
         protected void InvokeAll(params object[] args)
@@ -48,7 +33,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() => InvokeAll();
     }
 
@@ -56,7 +40,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) => InvokeAll(arg0);
     }
 
@@ -64,7 +47,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1) => InvokeAll(arg0, arg1);
     }
 }

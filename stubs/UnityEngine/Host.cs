@@ -51,13 +51,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The length of a frame before timeScale (Time.deltaTime is 0.02 unless set).</summary>
-        public static float FrameLength
-        {
-            get { return Time.frameLength; }
-            set { Time.frameLength = value; }
-        }
-
         /// <summary>Drops the scene without messages and resets time, input, prefs and pending calls.</summary>
         public static void Reset()
         {
@@ -120,7 +113,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                foreach (Type required in new[] { require.m_Type0, require.m_Type1 })
                 {
                     if (required != null && !required.IsAbstract && go.GetComponent(required) == null)
                     {

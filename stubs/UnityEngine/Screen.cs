@@ -40,8 +40,7 @@ namespace UnityEngine
         PortraitUpsideDown = 2,
         LandscapeLeft = 3,
         LandscapeRight = 4,
-        AutoRotation = 5,
-        Landscape = 3
+        AutoRotation = 5
     }
 
     public static partial class Host

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float frameLength = 0.02f;
+        private const float frameLength = 0.02f;
         internal static bool inFixedStep;
         private static float scaledTime;
         private static float unscaled;
@@ -15,12 +15,8 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float unscaledDeltaTime => captureFramerate > 0 ? 1f / captureFramerate : frameLength;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : unscaledDeltaTime * timeScale;
-        public static float smoothDeltaTime => deltaTime;
         public static float time => inFixedStep ? fixedStepTime : scaledTime;
-        public static float fixedTime => fixedStepTime;
         public static float unscaledTime => unscaled;
-        public static float realtimeSinceStartup => unscaled;
-        public static float timeSinceLevelLoad => scaledTime;
         public static int frameCount => frames;
 
         internal static void BeginFrame()
@@ -33,7 +29,6 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            frameLength = 0.02f;
             inFixedStep = false;
             scaledTime = unscaled = fixedStepTime = 0f;
             frames = 0;
