@@ -47,7 +47,7 @@ namespace UnityEngine
             List<FieldInfo> fields = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
-                fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsInitOnly));
+                fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsInitOnly && !f.IsNotSerialized));
             }
             return fields;
         }
@@ -185,8 +185,6 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject rootCopy = CloneHierarchy(root, map);
             rootCopy.name = root.name + "(Clone)";
-            // The copied transform state holds the original's parent: the clone starts at the root.
-            rootCopy.transform.SetParent(null, false);
             foreach (KeyValuePair<Object, Object> pair in map.Where(p => p.Key is Component && !(p.Key is Transform)))
             {
                 SerializedFields.Copy(pair.Key, pair.Value, map);

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Transform and RectTransform (Unity engine, not rebuilt): the full
 // hierarchy with local and world position, rotation and scale.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,6 +8,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
+        [NonSerialized]
         private Transform parentTransform;
 
         public Vector3 localPosition { get; set; } = Vector3.zero;
