@@ -32,7 +32,7 @@ namespace UnityEngine
             ForEachScript(s => !s.started, s => { s.started = true; StartRoutine(s, CallMessage(s, "Start")); });
             Time.inFixedStep = true;
             ForEachScript(s => s.started, s => CallMessage(s, "FixedUpdate"));
-            PhysicsStep?.Invoke(Time.fixedDeltaTime);
+            Physics.Step(Time.fixedDeltaTime);
             Time.inFixedStep = false;
             ForEachScript(s => s.started, s => CallMessage(s, "Update"));
             RunInvokes();
@@ -71,9 +71,6 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Resetting?.Invoke();
         }
-
-        /// <summary>Engine parts that move in the physics step (after FixedUpdate) subscribe here.</summary>
-        internal static event Action<float> PhysicsStep;
 
         /// <summary>Engine parts with static state subscribe here to be reset between tests.</summary>
         internal static event Action Resetting;

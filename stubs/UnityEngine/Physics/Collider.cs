@@ -5,11 +5,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        static Collider()
-        {
-            Physics.Hook();
-        }
-
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public PhysicMaterial sharedMaterial { get; set; }

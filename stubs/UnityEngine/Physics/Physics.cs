@@ -14,15 +14,10 @@ namespace UnityEngine
 
         static Physics()
         {
-            Host.PhysicsStep += Step;
             Host.Resetting += () => gravity = defaultGravity;
         }
 
         public static Vector3 gravity { get; set; } = defaultGravity;
-
-        internal static void Hook()
-        {
-        }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -52,7 +47,7 @@ namespace UnityEngine
             return found;
         }
 
-        private static void Step(float dt)
+        internal static void Step(float dt)
         {
             List<GameObject> live = Host.LiveObjects().Where(go => go.activeInHierarchy).ToList();
             foreach (WheelCollider wheel in live.SelectMany(go => go.GetComponents<WheelCollider>()).Where(w => w.enabled).ToList())

@@ -10,11 +10,6 @@ namespace UnityEngine
         private Vector3? movePosition;
         private Quaternion? moveRotation;
 
-        static Rigidbody()
-        {
-            Physics.Hook();
-        }
-
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public bool useGravity { get; set; } = true;

@@ -8,11 +8,6 @@ namespace UnityEngine
         private const float angularDrag = 0.05f;
         private Vector2 acceleration;
 
-        static Rigidbody2D()
-        {
-            Physics.Hook();
-        }
-
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1f;
         public float gravityScale { get; set; } = 1f;
