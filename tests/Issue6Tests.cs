@@ -97,12 +97,14 @@ namespace Tests
                 "userInput", Asset<CrossPlatformUserInput>(), "uiControlTransform", Child(go, "UI").transform);
         }
 
-        /// <summary>A block button; its prefab lies under an inactive holder, as an asset would.</summary>
+        /// <summary>A block button; its prefab lies under an inactive holder, as an asset would, its UI control hidden.</summary>
         private BlockButtonController Button()
         {
             GameObject holder = new GameObject("Prefabs");
             holder.SetActive(false);
-            Set(item, "prefab", Block(20, 0, holder.transform).gameObject);
+            BlockController prefab = Block(20, 0, holder.transform);
+            prefab.UIControlTransform.gameObject.SetActive(false);
+            Set(item, "prefab", prefab.gameObject);
             inventory.AddItem(item);
             return Add<BlockButtonController>(new GameObject("Button"), "inventory", inventory, "prefabConnection", item);
         }
@@ -153,7 +155,7 @@ namespace Tests
             BlockButtonController button = Button();
             Host.MousePosition = new Vector2(Screen.width / 2f, Screen.height / 2f);
             Send<IConfirmButtonHandler>(button, (h, d) => h.OnConfirmButton(d));
-            Assert.True(!inventory.Contains(item) && Last.IsSelected && Selected == Last.gameObject);
+            Assert.True(!inventory.Contains(item) && Last.IsSelected && Body(Last).isKinematic && Last.UIControlTransform.gameObject.activeSelf && Selected == Last.gameObject);
             At(Last, 0, 0);
             Host.MousePosition += Vector3.up * 100;
             Host.Frame();
@@ -430,9 +432,11 @@ namespace Tests
 
             SceneManager.LoadScene(4);
             UFOController level48 = Object.Instantiate(ufo);
+            Spine.Bone bone48 = Host.AddBone(level48.skeletonRenderer.skeleton, "caw", new Vector2(1, 5));
             level48.goodZee = new GameObject("Zee 48").transform;
+            level48.Interrupt();
             Host.Frame();
-            Assert.False(level48.goodZee.gameObject.activeSelf);
+            Assert.True(!level48.goodZee.gameObject.activeSelf && bone48.Y == 0);
         }
 
         [Fact]

@@ -315,6 +315,25 @@ namespace Tests
         }
 
         [Fact]
+        public void FourBrakingWheelsBringARollingCarToRestAndKeepItThere()
+        {
+            GameObject go = Body();
+            WheelCollider[] wheels = { Wheel(go, -1.5f), Wheel(go, -0.5f), Wheel(go, 0.5f), Wheel(go, 1.5f) };
+            Motor(go);
+            Box(go, true, G("1", 20f));
+            VehicleController car = Add<VehicleController>(go, "driveWheels", wheels, "brakingWheels", Brakes(1000f, wheels));
+            Rigidbody body = go.GetComponent<Rigidbody>();
+            go.SetActive(true);
+            body.velocity = Vector3.forward * 3f;
+            car.Brake(1f);
+            for (int i = 0; i < 4; i++)
+            {
+                Host.Frame();
+                Assert.Equal(0f, body.velocity.z, 4);
+            }
+        }
+
+        [Fact]
         public void WheelsSpinSmokeSteerAndFollowTheirColliders()
         {
             GameObject car = Body();
@@ -333,6 +352,7 @@ namespace Tests
             motor.TorquePoint = 0.5f;
             car.GetComponent<Rigidbody>().velocity = Vector3.back * Mathf.PI;
             Host.Frames(2);
+            Assert.Equal(car.transform.position.z, rolling.transform.position.z, 4);
             Assert.Equal(360f - 2f * 10f / Mathf.PI * 360f * 0.02f, drive.transform.localEulerAngles.x, 2);
             Assert.Equal(360f - 2f * 360f * 0.02f, free.transform.localEulerAngles.x, 2);
             Assert.Equal(360f - 2f * 360f * 0.02f, plain.transform.localEulerAngles.x, 2);

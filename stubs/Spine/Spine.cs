@@ -72,6 +72,8 @@ namespace Spine.Unity
 {
     public class SkeletonRenderer : MonoBehaviour
     {
+        // Runtime state, not serialized: each object, a clone too, has its own skeleton.
+        [System.NonSerialized]
         public Skeleton skeleton = new Skeleton();
     }
 

@@ -189,14 +189,12 @@ namespace UnityEngine
             {
                 SerializedFields.Copy(pair.Key, pair.Value, map);
             }
-            foreach (GameObject go in rootCopy.Subtree().ToList())
+            // Every active flag is set while the root copy is still inactive; activating it then wakes the copy.
+            foreach (GameObject go in rootCopy.Subtree().Skip(1).ToList())
             {
                 go.SetActive(((GameObject)map.First(p => p.Value == go).Key).activeSelf);
-                if (go.activeInHierarchy)
-                {
-                    Host.Activate(go);
-                }
             }
+            rootCopy.SetActive(root.activeSelf);
             return map[original];
         }
 

@@ -88,6 +88,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The velocity that the forces added so far would give after a step of dt (gravity and drag aside).</summary>
+        internal Vector3 PendingVelocity(float dt)
+        {
+            return velocity + acceleration * dt + velocityChange;
+        }
+
         internal void Step(float dt)
         {
             if (movePosition.HasValue)

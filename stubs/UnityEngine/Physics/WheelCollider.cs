@@ -6,6 +6,7 @@ namespace UnityEngine
     public class WheelCollider : Collider
     {
         private WheelHit groundHit;
+        private float groundDistance;
         private float spin;
         internal float forwardSlip;
 
@@ -23,7 +24,7 @@ namespace UnityEngine
 
         public void GetWorldPose(out Vector3 pos, out Quaternion quat)
         {
-            pos = isGrounded ? groundHit.point + transform.up * radius : transform.position;
+            pos = isGrounded ? transform.position + transform.up * (radius - groundDistance) : transform.position;
             quat = transform.rotation * Quaternion.Euler(spin, 0f, 0f);
         }
 
@@ -39,6 +40,7 @@ namespace UnityEngine
             Rigidbody body = attachedRigidbody;
             isGrounded = Physics.Cast(new Ray(transform.position, -transform.up), radius, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore, body, out RaycastHit ground);
             groundHit = isGrounded ? new WheelHit { point = ground.point, forwardSlip = forwardSlip } : default(WheelHit);
+            groundDistance = ground.distance;
             if (!body)
             {
                 return;
@@ -49,8 +51,12 @@ namespace UnityEngine
             spin = (spin + rpm * 6f * dt) % 360f;
             if (isGrounded)
             {
-                float brake = Mathf.Min(brakeTorque / radius, Mathf.Abs(speed) * body.mass / dt);
-                body.AddForce(forward * (motorTorque / radius - (speed < 0f ? -brake : brake)));
+                // The brake stops no more than the speed that the forces added so far this step leave,
+                // so the braking wheels of one body together bring it to rest, not past it.
+                float motor = motorTorque / radius;
+                float left = Vector3.Dot(body.PendingVelocity(dt), forward) + motor / body.mass * dt;
+                float brake = Mathf.Min(brakeTorque / radius, Mathf.Abs(left) * body.mass / dt);
+                body.AddForce(forward * (motor - (left < 0f ? -brake : brake)));
             }
         }
     }
