@@ -21,6 +21,11 @@ namespace Zenrovan.Recording
         private List<IRecord> recordedStates = new List<IRecord>();
         public bool IsRecording { get; set; }
 
+        // The clock starts when the recorder is made.
+        private void Awake()
+        {
+            startTime = Time.time;
+        }
 
         /// <summary>
         /// While paused, startTime moves forward by the frame time, so the paused span is left out

@@ -34,7 +34,7 @@ namespace Zenrovan.Recording
 
         public void Play(List<IRecord> recording)
         {
-            this.recording = recording;
+            Load(recording);
             Playing = true;
         }
 
@@ -43,9 +43,13 @@ namespace Zenrovan.Recording
             Playing = false;
         }
 
+        /// <summary>
+        /// The clock starts when a recording is loaded.
+        /// </summary>
         public void Load(List<IRecord> recording)
         {
             this.recording = recording;
+            startTime = Time.time;
         }
 
         /// <summary>
@@ -55,7 +59,7 @@ namespace Zenrovan.Recording
         {
             if (PlayerPrefs.HasKey(Recorder.PREFS_PREFIX + key))
             {
-                recording = (List<IRecord>)Serialization.Serialize.Load(Recorder.PREFS_PREFIX + key);
+                Load((List<IRecord>)Serialization.Serialize.Load(Recorder.PREFS_PREFIX + key));
             }
             else
             {

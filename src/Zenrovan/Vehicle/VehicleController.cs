@@ -18,6 +18,9 @@ namespace Zenrovan.Vehicle
         [SerializeField]
         [Tooltip("The wheels that provide the steering")]
         WheelCollider[] steerWheels;
+        [SerializeField]
+        [Tooltip("The angle, in degrees, the steer wheels turn to at full input")]
+        float maxSteerAngle = 30f;
         [Tooltip("The wheels that will be used for braking")]
         [SerializeField] BrakeWheel[] brakingWheels;
         [Tooltip("The wheels that will be used for hand-braking")]
@@ -182,14 +185,14 @@ namespace Zenrovan.Vehicle
 
         /// <summary>
         /// Rotates each of the <see cref="steerWheels"/>
-        /// by the appropriate amount.
+        /// by the input times <see cref="maxSteerAngle"/>.
         /// </summary>
         /// <param name="input">(-1 - 1) The direction and rate to steer.</param>
         public void Steer(float input)
         {
             for (int i = 0; i < steerWheels.Length; i++)
             {
-                print(steerWheels[i] + " not steering! :p" );
+                steerWheels[i].steerAngle = input * maxSteerAngle;
             }
         }
 

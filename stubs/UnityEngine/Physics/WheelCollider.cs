@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WheelCollider and WheelHit (Unity engine, not rebuilt): grounded when a
 // ray down from the wheel meets a collider within its radius; motor and brake torque push its
-// rigidbody along the wheel's forward; rpm follows the body's speed along the wheel.
+// rigidbody along the wheel's forward, turned by steerAngle about its up axis; rpm follows the
+// body's speed along the wheel.
 namespace UnityEngine
 {
     public class WheelCollider : Collider
@@ -13,6 +14,7 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float motorTorque { get; set; }
         public float brakeTorque { get; set; }
+        public float steerAngle { get; set; }
         public float rpm { get; private set; }
         public bool isGrounded { get; private set; }
 
@@ -25,7 +27,7 @@ namespace UnityEngine
         public void GetWorldPose(out Vector3 pos, out Quaternion quat)
         {
             pos = isGrounded ? transform.position + transform.up * (radius - groundDistance) : transform.position;
-            quat = transform.rotation * Quaternion.Euler(spin, 0f, 0f);
+            quat = transform.rotation * Quaternion.Euler(spin, steerAngle, 0f);
         }
 
         // Rays pass through wheels.
@@ -45,7 +47,7 @@ namespace UnityEngine
             {
                 return;
             }
-            Vector3 forward = transform.forward;
+            Vector3 forward = transform.rotation * Quaternion.Euler(0f, steerAngle, 0f) * Vector3.forward;
             float speed = Vector3.Dot(body.velocity, forward);
             rpm = speed / (2f * Mathf.PI * radius) * 60f;
             spin = (spin + rpm * 6f * dt) % 360f;

@@ -29,7 +29,7 @@ namespace Zenrovan.Rendering.Meshes
         }
 
         /// <summary>
-        /// Applies a random mesh; a missing MeshFilter is only logged before being dereferenced.
+        /// Applies a random mesh; an object without a MeshFilter is logged and left as it is.
         /// </summary>
         public void Apply(GameObject obj)
         {
@@ -38,6 +38,7 @@ namespace Zenrovan.Rendering.Meshes
             if (!filter)
             {
                 Debug.Log(obj.name + " does not contain a sprite renderer yet is trying to apply a sprite");
+                return;
             }
 
             // Assigning .mesh gives this object its own mesh instance.

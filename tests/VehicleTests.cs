@@ -13,7 +13,7 @@ using Zenrovan.Vehicle;
 
 namespace Tests
 {
-    public class Issue7Tests : HostTest
+    public class VehicleTests : HostTest
     {
         private static GameObject Child(GameObject parent, float x, float y = 0f)
         {
@@ -312,6 +312,23 @@ namespace Tests
             engine.Playing = true;
             Host.Frame();
             Assert.True(sources[0].isPlaying && !sources[1].isPlaying);
+        }
+
+        [Fact]
+        public void SteeringTurnsTheSteerWheelsByInputTimesTheMaximumAngle()
+        {
+            GameObject go = Body();
+            WheelCollider[] wheels = { Wheel(go, 0f) };
+            Motor(go);
+            Box(go, true, G("1", 20f));
+            VehicleController car = Add<VehicleController>(go, "driveWheels", wheels, "steerWheels", wheels, "maxSteerAngle", 40f);
+            RollingWheel shown = Add<RollingWheel>(new GameObject(), "wheelCollider", wheels[0]);
+            go.SetActive(true);
+            Host.Frame();
+            car.Steer(-0.5f);
+            for (int i = 0; i < 10; i++) { car.Accelerate(1f); Host.Frame(); }
+            Near(Quaternion.Euler(0f, -20f, 0f) * Vector3.forward, go.GetComponent<Rigidbody>().velocity.normalized);
+            Assert.Equal(340f, shown.transform.eulerAngles.y, 3);
         }
 
         [Fact]

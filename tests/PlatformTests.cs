@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    public class Issue3Tests : HostTest
+    public class PlatformTests : HostTest
     {
         /// <summary>Collects the log and the quit requests while a test runs.</summary>
         private sealed class Watch : IDisposable

@@ -7,7 +7,7 @@ using Zenrovan;
 
 namespace Tests
 {
-    public class Issue2Tests : HostTest
+    public class LocalizationTests : HostTest
     {
         private static T Localized<T, TLocalize>(string id) where T : Component where TLocalize : Component
         {

@@ -13,7 +13,7 @@ using PT = Zenrovan.MaterialPropertyEditing.PropertyType;
 
 namespace Tests
 {
-    public class Issue8Tests : HostTest
+    public class RenderingTests : HostTest
     {
         private static Material NewMaterial() => new Material(Shader.Find("Standard"));
 
@@ -154,6 +154,13 @@ namespace Tests
             MeshFilter filter = holder.AddComponent<MeshFilter>();
             collection.Apply(holder);
             Assert.Contains(filter.sharedMesh, meshes);
+            List<string> logs = new List<string>();
+            Application.LogCallback log = (text, stack, type) => logs.Add(text);
+            Application.logMessageReceived += log;
+            GameObject bare = new GameObject("Bare");
+            collection.Apply(bare);
+            Application.logMessageReceived -= log;
+            Assert.True(logs.Count == 1 && bare.GetComponent<MeshFilter>() == null);
 
             Mesh shared = new Mesh();
             GameObject go = new GameObject();
@@ -272,7 +279,7 @@ namespace Tests
         public void ScreenshotCapturesFramesGrabsOneAndEasesTime()
         {
             string before = Directory.GetCurrentDirectory();
-            string work = Path.Combine(Path.GetTempPath(), "issue8-" + Guid.NewGuid().ToString("N"));
+            string work = Path.Combine(Path.GetTempPath(), "rendering-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(work, "Captures", "Shots"));
             Directory.SetCurrentDirectory(work);
             Host.SetScreenSize(8, 4);

@@ -21,7 +21,7 @@ using Prop = Zenrovan.SceneUtility.SceneControls.SceneProperty;
 
 namespace Tests
 {
-    public class Issue6Tests : HostTest
+    public class PuzzleTests : HostTest
     {
         private readonly Camera cam;
         private readonly Inventory inventory = Asset<Inventory>();
@@ -31,7 +31,7 @@ namespace Tests
         private readonly AudioCollection sounds = Asset<AudioCollection>();
         private readonly Material dissolve = new Material(Shader.Find("Dissolve"));
 
-        public Issue6Tests()
+        public PuzzleTests()
         {
             cam = new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" }.GetComponent<Camera>();
             cam.transform.position = new Vector3(0, 0, -10);

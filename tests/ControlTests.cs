@@ -13,7 +13,7 @@ using Zenrovan.UserInput;
 
 namespace Tests
 {
-    public class Issue4Tests : HostTest
+    public class ControlTests : HostTest
     {
         private readonly CrossPlatformUserInput input = ScriptableObject.CreateInstance<CrossPlatformUserInput>();
         private Camera cam;
