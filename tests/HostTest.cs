@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -49,6 +50,17 @@ namespace Tests
         protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
         {
             Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " got " + actual);
+        }
+
+        /// <summary>What Debug.Log* reported while the action ran.</summary>
+        protected static List<(LogType type, string message)> Logged(Action action)
+        {
+            List<(LogType, string)> logs = new List<(LogType, string)>();
+            Application.LogCallback log = (message, stack, type) => logs.Add((type, message));
+            Application.logMessageReceived += log;
+            action();
+            Application.logMessageReceived -= log;
+            return logs;
         }
 
         protected static T Get<T>(object target, string name)

@@ -61,17 +61,16 @@ namespace Tests
         {
             Text text = Localized<Text, LocalizeText>("NOTIFY_TITLE");
             TextMeshProUGUI tmp = Localized<TextMeshProUGUI, LocalizeTMPText>("NOTIFY_BODY1");
-            List<string> errors = new List<string>();
-            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Exception) errors.Add(message); };
-            Application.logMessageReceived += log;
-            Object.Destroy(Singleton<LocalizationManager>.Instance.gameObject);
-            Host.Frame();
-            Object.Destroy(text.gameObject);
-            Object.Destroy(tmp.gameObject);
-            Host.Frame();
-            Application.logMessageReceived -= log;
+            List<(LogType type, string message)> logs = Logged(() =>
+            {
+                Object.Destroy(Singleton<LocalizationManager>.Instance.gameObject);
+                Host.Frame();
+                Object.Destroy(text.gameObject);
+                Object.Destroy(tmp.gameObject);
+                Host.Frame();
+            });
             Assert.True(Singleton<LocalizationManager>.Instance == null);
-            Assert.Empty(errors);
+            Assert.DoesNotContain(logs, l => l.type == LogType.Exception);
             new GameObject().AddComponent<LocalizationManager>();
         }
 

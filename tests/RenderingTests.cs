@@ -154,13 +154,8 @@ namespace Tests
             MeshFilter filter = holder.AddComponent<MeshFilter>();
             collection.Apply(holder);
             Assert.Contains(filter.sharedMesh, meshes);
-            List<string> logs = new List<string>();
-            Application.LogCallback log = (text, stack, type) => logs.Add(text);
-            Application.logMessageReceived += log;
             GameObject bare = new GameObject("Bare");
-            collection.Apply(bare);
-            Application.logMessageReceived -= log;
-            Assert.True(logs.Count == 1 && bare.GetComponent<MeshFilter>() == null);
+            Assert.True(Logged(() => collection.Apply(bare)).Count == 1 && bare.GetComponent<MeshFilter>() == null);
 
             Mesh shared = new Mesh();
             GameObject go = new GameObject();

@@ -427,13 +427,8 @@ namespace Tests
             Hit("OnCollisionStay", 30f, 0f);
             Assert.Equal(0.688f, health.HealthPercent, 4);
 
-            List<string> errors = new List<string>();
-            Application.LogCallback log = (text, stack, type) => errors.Add(text);
-            Application.logMessageReceived += log;
             Set(health, "damagingMaterials", new PhysicMaterial[0]);
-            Hit("OnCollisionStay", 30f, 0f);
-            Application.logMessageReceived -= log;
-            Assert.Equal(new[] { "Car does not have any materials that will cause damage!" }, errors);
+            Assert.Equal("Car does not have any materials that will cause damage!", Assert.Single(Logged(() => Hit("OnCollisionStay", 30f, 0f))).message);
         }
     }
 }
