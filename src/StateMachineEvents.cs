@@ -12,16 +12,16 @@ public class StateMachineEvents : StateMachineBehaviour
 
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        // An empty method name sends nothing; with sendMessageUpwards the message goes both to the
-        // animator's object and up through its parents.
+        // An empty method name sends nothing; with sendMessageUpwards the message goes to the
+        // animator's object and then up through its parents, once to each.
         if (!string.IsNullOrEmpty(onStateEnterMethod))
         {
             // DontRequireReceiver keeps a missing handler from logging an error.
             animator.SendMessage(onStateEnterMethod, SendMessageOptions.DontRequireReceiver);
 
-            if (sendMessageUpwards)
+            if (sendMessageUpwards && animator.transform.parent != null)
             {
-                animator.SendMessageUpwards(onStateEnterMethod, SendMessageOptions.DontRequireReceiver);
+                animator.transform.parent.SendMessageUpwards(onStateEnterMethod, SendMessageOptions.DontRequireReceiver);
             }
         }
     }
@@ -33,9 +33,9 @@ public class StateMachineEvents : StateMachineBehaviour
             // Same as on enter, using the exit method name.
             animator.SendMessage(onStateExitMethod, SendMessageOptions.DontRequireReceiver);
 
-            if (sendMessageUpwards)
+            if (sendMessageUpwards && animator.transform.parent != null)
             {
-                animator.SendMessageUpwards(onStateExitMethod, SendMessageOptions.DontRequireReceiver);
+                animator.transform.parent.SendMessageUpwards(onStateExitMethod, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

@@ -265,9 +265,10 @@ namespace Tests
 
             Set(events, "sendMessageUpwards", true);
             Set(events, "onStateExitMethod", "Closed");
+            events.OnStateEnter(animator, default, 0);
             events.OnStateExit(animator, default, 0);
-            Assert.Contains("Closed", own.received);
-            Assert.Equal(new[] { "Closed" }, above.received);
+            Assert.Equal(new[] { "Opened", "Opened", "Closed" }, own.received);
+            Assert.Equal(new[] { "Opened", "Closed" }, above.received);
         }
 
         [Fact]
