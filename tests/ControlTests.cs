@@ -178,10 +178,10 @@ namespace Tests
             Assert.Equal(slot.transform.parent, snap.transform.parent);
             Set(snap, "setParentMode", ParentSetting.ROOT, "snapRounding", 0f, "rotationSnapping", new RotationAxisToggle { y = true, w = true });
             slot.transform.rotation = Quaternion.Euler(0f, 30f, 0f);
-            snap.transform.rotation = Quaternion.identity;
+            snap.transform.rotation = Quaternion.Euler(20f, 0f, 0f);
             Host.Frame();
             Assert.Equal(slot.transform.root, snap.transform.parent);
-            Assert.Equal(30f, snap.transform.eulerAngles.y, 3);
+            Near(V(20, 30, 0), snap.transform.eulerAngles);
             Host.SetButton("Fire1", false);
             Host.Frame();
             Assert.Equal(1, snaps);

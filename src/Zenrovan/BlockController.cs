@@ -631,11 +631,10 @@ namespace Zenrovan
             // The block counts as settled only if it is not kinematic and neither it nor its
             // mirror moved more than the thresholds since the previous call. Position is compared
             // as a squared distance, so the 0.1 threshold allows about 0.316 units of movement.
-            // The angle difference is taken on raw 0..360 values, so a turn across 0/360 looks
-            // like a change of nearly 360.
-            if (rBody.isKinematic || (Mathf.Abs(transform.eulerAngles.z - previousRotation) > rotationErrorThreshold || (transform.position - previousPosition).sqrMagnitude > positionErrorThreshold ||
+            // The angle difference is the shortest one, so a turn across 0/360 counts as small.
+            if (rBody.isKinematic || (Mathf.Abs(Mathf.DeltaAngle(previousRotation, transform.eulerAngles.z)) > rotationErrorThreshold || (transform.position - previousPosition).sqrMagnitude > positionErrorThreshold ||
             (mirrorRBody &&
-            (Mathf.Abs(mirrorRBody.transform.eulerAngles.z - previousMirroredRotation) > rotationErrorThreshold || (mirrorRBody.transform.position - previousMirroredPosition).sqrMagnitude > positionErrorThreshold))))
+            (Mathf.Abs(Mathf.DeltaAngle(previousMirroredRotation, mirrorRBody.transform.eulerAngles.z)) > rotationErrorThreshold || (mirrorRBody.transform.position - previousMirroredPosition).sqrMagnitude > positionErrorThreshold))))
             {
                 nowSleeping = false;
             }

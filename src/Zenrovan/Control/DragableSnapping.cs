@@ -173,15 +173,13 @@ namespace Zenrovan.Control
             float x;
             float y;
             float z;
-            // With a rounding of zero, each chosen quaternion component is copied from the target.
-            // Mixing components can give a non-unit quaternion.
+            // With a rounding of zero, each chosen Euler angle is copied from the target.
             if (snapRounding == 0)
             {
-                x = rotationSnapping.x ? snappedObject.rotation.x : draggingTransform.rotation.x;
-                y = rotationSnapping.y ? snappedObject.rotation.y : draggingTransform.rotation.y;
-                z = rotationSnapping.z ? snappedObject.rotation.z : draggingTransform.rotation.z;
-                float w = rotationSnapping.w ? snappedObject.rotation.w : draggingTransform.rotation.w;
-                draggingTransform.rotation = new Quaternion(x, y, z, w);
+                x = rotationSnapping.x ? snappedObject.eulerAngles.x : draggingTransform.eulerAngles.x;
+                y = rotationSnapping.y ? snappedObject.eulerAngles.y : draggingTransform.eulerAngles.y;
+                z = rotationSnapping.z ? snappedObject.eulerAngles.z : draggingTransform.eulerAngles.z;
+                draggingTransform.rotation = Quaternion.Euler(x, y, z);
             }
             else
             {

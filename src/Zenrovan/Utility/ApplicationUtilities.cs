@@ -181,7 +181,12 @@ namespace Zenrovan.Utility
                 // Cycles LandscapeLeft, then Portrait, then LandscapeRight, then PortraitUpsideDown,
                 // then back to LandscapeLeft. A mode that is not allowed is skipped by recursing as
                 // if it were current. Other values, such as AutoRotation, match no case and leave
-                // the screen unchanged.
+                // the screen unchanged, as does a setting that allows no mode.
+                if(!allowLandscapeLeft && !allowLandscapeRight && !allowPortrait && !allowPortraitUpsideDown)
+                {
+                    return;
+                }
+
                 switch(currentOrientation)
                 {
                     case ScreenOrientation.LandscapeLeft:

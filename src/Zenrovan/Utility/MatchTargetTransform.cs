@@ -103,14 +103,13 @@ namespace Zenrovan.Utility
         /// </summary>
         private void Rotate()
         {
-            // Raw quaternion components are copied, not Euler angles. With all four toggled this
-            // reproduces the target's world rotation exactly.
-            float x = rotationAxis.x ? target.rotation.x : transform.rotation.x;
-            float y = rotationAxis.y ? target.rotation.y : transform.rotation.y;
-            float z = rotationAxis.z ? target.rotation.z : transform.rotation.z;
-            float w = rotationAxis.w ? target.rotation.w : transform.rotation.w;
+            // Euler angles are matched on the chosen axes; with x, y and z toggled this reproduces
+            // the target's world rotation exactly. w names no axis and is not read.
+            float x = rotationAxis.x ? target.eulerAngles.x : transform.eulerAngles.x;
+            float y = rotationAxis.y ? target.eulerAngles.y : transform.eulerAngles.y;
+            float z = rotationAxis.z ? target.eulerAngles.z : transform.eulerAngles.z;
 
-            transform.rotation = new Quaternion(x, y, z, w);
+            transform.rotation = Quaternion.Euler(x, y, z);
         }
 
         /// <summary>

@@ -31,7 +31,13 @@ namespace Zenrovan.Utility
         public void Reset()
         {
             // Clears every key in the chosen store, not just preference. With encryption on, this
-            // still goes through PlayerPrefs.DeleteAll.
+            // still goes through PlayerPrefs.DeleteAll. The editor sends Reset when the asset is
+            // made or reset in the inspector; that deletes nothing.
+            if(!Application.isPlaying)
+            {
+                return;
+            }
+
             if(useGameSaveManager)
             {
                 GameSaveManager.Instance.DeleteAll();
