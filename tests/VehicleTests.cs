@@ -411,21 +411,24 @@ namespace Tests
             VehicleHealth health = Add<VehicleHealth>(car, "damagingMaterials", new[] { rock }, "applyShaderDamage", true,
                 "damageMaterial", damage, "collisionStayDamage", 15f);
             Collider wall = new GameObject().AddComponent<BoxCollider>();
+            MeshRenderer paint = car.AddComponent<MeshRenderer>();
+            paint.sharedMaterial = damage;
             car.SetActive(true);
             Host.Frame();
-            Assert.Equal(0f, damage.GetColor("_Color").a);
+            Assert.Equal(0f, paint.sharedMaterial.GetColor("_Color").a);
             void Hit(string message, float speed, float impulse) => car.SendMessage(message, Host.MakeCollision(wall, Vector3.forward * speed, Vector3.forward * impulse));
             Hit("OnCollisionEnter", 0f, 10f);
             wall.sharedMaterial = rock;
             Hit("OnCollisionEnter", 0f, 2f);
             Assert.Equal(1f, health.HealthPercent);
             Hit("OnCollisionEnter", 0f, 10f);
-            Assert.Equal(0.7f, health.HealthPercent, 4);
-            Assert.Equal(0.3f, damage.GetColor("_Color").a, 4);
+            Assert.Equal(0.625f, health.HealthPercent, 4);
+            Assert.Equal(0.375f, paint.sharedMaterial.GetColor("_Color").a, 4);
+            Assert.Equal(0f, damage.GetColor("_Color").a);
             for (int i = 0; i < 3; i++) Hit("OnCollisionStay", 30f, 0f);
-            Assert.Equal(0.7f, health.HealthPercent, 4);
+            Assert.Equal(0.625f, health.HealthPercent, 4);
             Hit("OnCollisionStay", 30f, 0f);
-            Assert.Equal(0.688f, health.HealthPercent, 4);
+            Assert.Equal(0.613f, health.HealthPercent, 4);
 
             Set(health, "damagingMaterials", new PhysicMaterial[0]);
             Assert.Equal("Car does not have any materials that will cause damage!", Assert.Single(Logged(() => Hit("OnCollisionStay", 30f, 0f))).message);

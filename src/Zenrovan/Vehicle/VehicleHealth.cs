@@ -47,6 +47,18 @@ namespace Zenrovan.Vehicle
 
             rBody = GetComponent<RigidbodyExtension>();
 
+            // Each vehicle tints its own copy of the damage material, given to its renderers that
+            // use it, so a hit shows on this vehicle alone and the asset is left as it is.
+            if (applyShaderDamage)
+            {
+                Material asset = damageMaterial;
+                damageMaterial = new Material(asset);
+                foreach (Renderer part in GetComponentsInChildren<Renderer>().Where(r => r.sharedMaterial == asset))
+                {
+                    part.sharedMaterial = damageMaterial;
+                }
+            }
+
             ApplyShaderDamage();
         }
         #endregion
@@ -65,8 +77,8 @@ namespace Zenrovan.Vehicle
                         // If the material is one of the damaging materials given
                         damagingMaterials.Contains(collision.collider.sharedMaterial))
                 {
-                    // Calculate and apply damage
-                    float damageToApply = ((force - minCollisionForce) / maxCollisionForce) * collisionEnterDamage;
+                    // Damage rises from none at the min force to full at the max force and above
+                    float damageToApply = Mathf.InverseLerp(minCollisionForce, maxCollisionForce, force) * collisionEnterDamage;
  
                     Hurt(damageToApply);
                     // The tint is refreshed after every hit so it tracks the new health.

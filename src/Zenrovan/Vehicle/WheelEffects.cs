@@ -17,7 +17,8 @@ namespace Zenrovan.Vehicle
         protected abstract void Spin(float amount);
         /// <summary>
         /// Static and keyed by collider, so only the first effect on a wheel reads the ground hit
-        /// and the others reuse it. Entries stay after their objects are destroyed.
+        /// and the others reuse it. The owner's entry goes when it is destroyed, and the next effect on
+        /// that wheel to step takes it over.
         /// </summary>
         protected static Dictionary<WheelCollider, WheelEffects> wheelHitInformation = new Dictionary<WheelCollider, WheelEffects>();
         protected virtual void Awake()
@@ -28,6 +29,14 @@ namespace Zenrovan.Vehicle
             }
         }
 
+        protected virtual void OnDestroy()
+        {
+            if (wheelHitInformation.TryGetValue(wheelCollider, out WheelEffects owner) && ReferenceEquals(owner, this))
+            {
+                wheelHitInformation.Remove(wheelCollider);
+            }
+        }
+
         void FixedUpdate()
         {
             CheckWheelSpin();
@@ -35,7 +44,11 @@ namespace Zenrovan.Vehicle
 
         void CheckWheelSpin()
         {
-            // Throws if this collider was never registered, for example when it was null in Awake.
+            // Throws if the collider is null.
+            if (!wheelHitInformation.ContainsKey(wheelCollider))
+            {
+                wheelHitInformation.Add(wheelCollider, this);
+            }
             WheelEffects instanceEffects = wheelHitInformation[wheelCollider];
 
             if (instanceEffects == this)
