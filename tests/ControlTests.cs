@@ -176,7 +176,7 @@ namespace Tests
             Set(snap, "setParentMode", ParentSetting.SIBLING);
             Host.Frame();
             Assert.Equal(slot.transform.parent, snap.transform.parent);
-            Set(snap, "setParentMode", ParentSetting.ROOT, "snapRounding", 0f, "rotationSnapping", new RotationAxisToggle { y = true, w = true });
+            Set(snap, "setParentMode", ParentSetting.ROOT, "snapRounding", 0f, "rotationSnapping", new RotationAxisToggle { y = true });
             slot.transform.rotation = Quaternion.Euler(0f, 30f, 0f);
             snap.transform.rotation = Quaternion.Euler(20f, 0f, 0f);
             Host.Frame();

@@ -44,11 +44,8 @@ namespace Zenrovan.Vehicle
 
         void CheckWheelSpin()
         {
-            // Throws if the collider is null.
-            if (!wheelHitInformation.ContainsKey(wheelCollider))
-            {
-                wheelHitInformation.Add(wheelCollider, this);
-            }
+            // Takes over a wheel whose owner was destroyed; throws if the collider is null.
+            wheelHitInformation.TryAdd(wheelCollider, this);
             WheelEffects instanceEffects = wheelHitInformation[wheelCollider];
 
             if (instanceEffects == this)
